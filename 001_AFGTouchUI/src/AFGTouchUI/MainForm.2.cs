@@ -241,7 +241,7 @@ namespace AFGTouchUI
                     // The control holds a voltage, but the instrument and the model take a
                     // percentage. The converted value is what gets stored.
                     dValue = galvaVia.NoiseLevelVoltageToPercentage(Pstandard.TBD_00.Value);
-                    if (clsHWInterface.SetCarrierNoiseLevel(m_eChannel, dValue) == DeviceErrors.ERR_NONE)
+                    if (clsHWInterface.SetCarrierNoiseLevel(m_eChannel, dValue) == RETURN_CODE_E.RETURN_OK)
                     {
                         GetCarrierOffsetRange();
                         // The offset range is read again only after a successful set, because the
@@ -252,8 +252,8 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierNoiseLevel failed!" + galvaVia.GetErrorDescription(),
-                                                            MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierNoiseLevel failed!" + galvaVia.GetErrorDescription(),
+                                                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         // The message box is modal, so the handler waits until the operator closes
                         // it. The result is ignored.
                         if ((bool)msgBoxWPF.ShowDialog()) { }
@@ -304,7 +304,7 @@ namespace AFGTouchUI
                                                   out dOutAmplitudeValue, out dOutOffsetValue);
                 // Only the amplitude is sent here. The clamped offset is recorded in the model and
                 // written back to the control.
-                if (clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == DeviceErrors.ERR_NONE)
+                if (clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == RETURN_CODE_E.RETURN_OK)
                 {
                     ChannelSettings.GetCarrierNoiseLevelRange();
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Amplitude = dOutAmplitudeValue;
@@ -340,8 +340,8 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierAmplitude failed!" + galvaVia.GetErrorDescription(),
-                                                        MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierAmplitude failed!" + galvaVia.GetErrorDescription(),
+                                                        MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
             }
@@ -387,7 +387,7 @@ namespace AFGTouchUI
                     // so the instrument always receives a frequency.
                     dValue = galvaVia.GetFrequencyValue(Pstandard.L_01.AlternateFormat, Pstandard.TBD_01.Value);
                 }
-                if (clsHWInterface.SetCarrierFrequency(m_eChannel, dValue) == DeviceErrors.ERR_NONE)
+                if (clsHWInterface.SetCarrierFrequency(m_eChannel, dValue) == RETURN_CODE_E.RETURN_OK)
                 {
                     if (m_eGenerationMode == GENERATION_MODE_E.SWEEP)                      // In sweep mode, we only change the start frequency
                     {
@@ -428,8 +428,8 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierFrequency failed!" + galvaVia.GetErrorDescription(),
-                                                        MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierFrequency failed!" + galvaVia.GetErrorDescription(),
+                                                        MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
             }
@@ -479,7 +479,7 @@ namespace AFGTouchUI
                                               out var dOutAmplitudeValue, out var dOutOffsetValue);
                 // Here the offset goes to the instrument, and the clamped amplitude is recorded
                 // alongside it.
-                if (clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == DeviceErrors.ERR_NONE)
+                if (clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == RETURN_CODE_E.RETURN_OK)
                 {
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Amplitude = dOutAmplitudeValue;
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Offset = dOutOffsetValue;
@@ -505,8 +505,8 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierOffset failed!" + galvaVia.GetErrorDescription(),
-                                                        MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOffset failed!" + galvaVia.GetErrorDescription(),
+                                                        MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
             }
@@ -532,12 +532,12 @@ namespace AFGTouchUI
                             AdviseValueOver.Visibility = Visibility.Visible;
                         }
                     }
-                    if (clsHWInterface.SetModulationSweepStopFrequency(m_eChannel, Pstandard.TBD_11.Value) != DeviceErrors.ERR_NONE)
+                    if (clsHWInterface.SetModulationSweepStopFrequency(m_eChannel, Pstandard.TBD_11.Value) != RETURN_CODE_E.RETURN_OK)
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetModulationSweepStopFrequency failed!" + galvaVia.GetErrorDescription(),
-                                                            MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStopFrequency failed!" + galvaVia.GetErrorDescription(),
+                                                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
                     else
@@ -551,12 +551,12 @@ namespace AFGTouchUI
                 {
                     // For a pulse outside sweep mode, TBD_11 holds the leading pulse delay. For
                     // other shapes it holds the phase.
-                    if (clsHWInterface.SetCarrierLeadPulseDelay(m_eChannel, Pstandard.TBD_11.Value) != DeviceErrors.ERR_NONE)
+                    if (clsHWInterface.SetCarrierLeadPulseDelay(m_eChannel, Pstandard.TBD_11.Value) != RETURN_CODE_E.RETURN_OK)
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierLeadPulseDelay failed!",
-                                                            MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLeadPulseDelay failed!",
+                                                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
                     else
@@ -566,12 +566,12 @@ namespace AFGTouchUI
                 }
                 else
                 {
-                    if (clsHWInterface.SetCarrierPhase(m_eChannel, Pstandard.TBD_11.Value) != DeviceErrors.ERR_NONE)
+                    if (clsHWInterface.SetCarrierPhase(m_eChannel, Pstandard.TBD_11.Value) != RETURN_CODE_E.RETURN_OK)
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierPhase failed!" + galvaVia.GetErrorDescription(),
-                                                            MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierPhase failed!" + galvaVia.GetErrorDescription(),
+                                                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
                     else
@@ -620,7 +620,7 @@ namespace AFGTouchUI
                             dValue = Math.Round((objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.DutyCycle / 100), 3);
                         }
                     }
-                    if (clsHWInterface.SetCarrierDutyCycle(m_eChannel, dValue) == DeviceErrors.ERR_NONE)
+                    if (clsHWInterface.SetCarrierDutyCycle(m_eChannel, dValue) == RETURN_CODE_E.RETURN_OK)
                     {
                         // The instrument receives a fraction, but the model keeps percent.
                         // Multiplying by 100 keeps the model in the same units as the control in
@@ -635,8 +635,8 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierDutyCycle failed!" + galvaVia.GetErrorDescription(),
-                                                            MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierDutyCycle failed!" + galvaVia.GetErrorDescription(),
+                                                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
                 }
@@ -644,7 +644,7 @@ namespace AFGTouchUI
                 {
                     // Symmetry is sent and stored as a fraction of the percent shown, for example
                     // 40 becomes 0.4. Unlike the duty cycle, it is not rounded.
-                    if (clsHWInterface.SetCarrierSymmetry(m_eChannel, ((Pstandard.TBD_20.Value) / 100)) == DeviceErrors.ERR_NONE)
+                    if (clsHWInterface.SetCarrierSymmetry(m_eChannel, ((Pstandard.TBD_20.Value) / 100)) == RETURN_CODE_E.RETURN_OK)
                     {
                         objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Symmetry = ((Pstandard.TBD_20.Value) / 100);
                     }
@@ -652,8 +652,8 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierSymmetry failed!" + galvaVia.GetErrorDescription(),
-                                                            MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierSymmetry failed!" + galvaVia.GetErrorDescription(),
+                                                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
                 }
@@ -665,7 +665,7 @@ namespace AFGTouchUI
             // The edges apply only to pulses, so edits on other shapes are ignored.
             if (m_fInitialized && m_bIsLoading == false && m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_PULSE)
             {
-                if (clsHWInterface.SetCarrierLeadingEdge(m_eChannel, Pstandard.TBD_21.Value) == DeviceErrors.ERR_NONE)
+                if (clsHWInterface.SetCarrierLeadingEdge(m_eChannel, Pstandard.TBD_21.Value) == RETURN_CODE_E.RETURN_OK)
                 {
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.LeadingEdge = Pstandard.TBD_21.Value;
                     // Leading edge, trailing edge, duty cycle and frequency limit each other.
@@ -679,8 +679,8 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierLeadingEdge failed!" + galvaVia.GetErrorDescription(),
-                                                        MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLeadingEdge failed!" + galvaVia.GetErrorDescription(),
+                                                        MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
             }
@@ -690,7 +690,7 @@ namespace AFGTouchUI
         {
             if (m_fInitialized && m_bIsLoading == false && m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_PULSE)
             {
-                if (clsHWInterface.SetCarrierTrailingEdge(m_eChannel, Pstandard.TBD_22.Value) == DeviceErrors.ERR_NONE)
+                if (clsHWInterface.SetCarrierTrailingEdge(m_eChannel, Pstandard.TBD_22.Value) == RETURN_CODE_E.RETURN_OK)
                 {
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.TrailingEdge = Pstandard.TBD_22.Value;
                     // The same range refresh as for the leading edge, this time driven by the
@@ -704,8 +704,8 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ERROR, "SetCarrierTrailingEdge failed!" + galvaVia.GetErrorDescription(),
-                                                        MESSAGEBOX_BUTTON_TYPE_E.OKONLY, MESSAGEBOX_ICON_TYPE_E.STOP);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierTrailingEdge failed!" + galvaVia.GetErrorDescription(),
+                                                        MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
             }

@@ -443,7 +443,7 @@ namespace AFGTouchUI
                         SetParameterMsgBox();
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.MESSAGEBOX_ERROR, "FunctionGeneratorRun fail!" + galvaVia.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRun fail!" + galvaVia.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
 
@@ -466,7 +466,7 @@ namespace AFGTouchUI
                         SetParameterMsgBox();
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.MESSAGEBOX_ERROR, "FunctionGeneratorRun fail!" + galvaVia.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRun fail!" + galvaVia.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
 
@@ -501,7 +501,7 @@ namespace AFGTouchUI
             SetParameterMsgBox();
 
             // Set the type of the message
-            msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.MESSAGEBOX_QUESTION, "Are you sure to copy parameters of this channel to others channels?", MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK | MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_CANCEL);
+            msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.INFO, "Are you sure to copy parameters of this channel to others channels?", MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
             if (msgBoxWPF.ShowDialog() == true)
             {
                 if (msgBoxWPF.OkButtonPressed)
@@ -690,7 +690,7 @@ namespace AFGTouchUI
                         SetParameterMsgBox();
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.MESSAGEBOX_ERROR, "SetTriggerEvent failed!", MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetTriggerEvent failed!", MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
                         }
@@ -720,7 +720,7 @@ namespace AFGTouchUI
                         SetParameterMsgBox();
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.MESSAGEBOX_ERROR, "SetTriggerEvent failed!", MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetTriggerEvent failed!", MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
                         }
@@ -800,9 +800,9 @@ namespace AFGTouchUI
             string strError = "";
             // Only UserControlCustomEventArgs are handled. VectorName[0] names the pressed button
             // and VectorName[1] names the file.
-            if (e is UserControlCustomEventArgs)
+            if (e is CommonFunctions.UserControlCustomEventArgs)
             {
-                UserControlCustomEventArgs EventArg = e as UserControlCustomEventArgs;
+                CommonFunctions.UserControlCustomEventArgs EventArg = e as CommonFunctions.UserControlCustomEventArgs;
 
                 string VectorName_1 = EventArg.VectorName[0];
                 string VectorName_2 = EventArg.VectorName[1];
@@ -859,7 +859,7 @@ namespace AFGTouchUI
                         string strMsg = "The arbitrary file has been correctly imported into the " + strError + "Arbitrary Waveform. \n";
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.MESSAGEBOX_QUESTION, strMsg, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_TYPE_OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.INFO, strMsg, MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
                         }

@@ -19,7 +19,7 @@ namespace AFGTouchUI
             {
                 switch (m_eModulationType)
                 {
-                    case MelleVex.MODULATION_TYPE_E.MODULATION_DISABLE:
+                    case MelleVex.MODULATION_TYPE_E.MODULATION_NONE:
                         return;
                     case MelleVex.MODULATION_TYPE_E.MODULATION_FREQUENCY:
                     case MelleVex.MODULATION_TYPE_E.MODULATION_AMPLITUDE:
@@ -40,7 +40,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
@@ -60,7 +60,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationSweepRiseTime failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepRiseTime failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -82,7 +82,7 @@ namespace AFGTouchUI
 
                             // A triggered burst always sends a count of 1 to the hardware,
                             // whatever the dial shows. Other burst types send the dial value.
-                            if (m_eBurstType == MelleVex.BURST_TYPE_E.BURST_TRIGGERED)
+                            if (m_eBurstType == MelleVex.BURST_TYPE_E.ONE_CYCLE)
                             {
                                 u32Burst = 1;
                             }
@@ -98,7 +98,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "FunctionGeneratorRunMode failed!", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRunMode failed!", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -135,7 +135,7 @@ namespace AFGTouchUI
             {
                 switch (m_eModulationType)
                 {
-                    case MelleVex.MODULATION_TYPE_E.MODULATION_DISABLE:
+                    case MelleVex.MODULATION_TYPE_E.MODULATION_NONE:
                         break;
                     case MelleVex.MODULATION_TYPE_E.MODULATION_AMPLITUDE:
                         {
@@ -146,7 +146,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationAMAmplitude failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationAMAmplitude failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -166,7 +166,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationFMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -183,7 +183,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationPMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -200,7 +200,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationFSKHopFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFSKHopFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -217,7 +217,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationPSKHopPhase failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPSKHopPhase failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -236,7 +236,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationPWMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPWMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -261,7 +261,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationSweepRiseTime failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepRiseTime failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -301,7 +301,7 @@ namespace AFGTouchUI
             {
                 switch (m_eModulationType)
                 {
-                    case MelleVex.MODULATION_TYPE_E.MODULATION_DISABLE:
+                    case MelleVex.MODULATION_TYPE_E.MODULATION_NONE:
                         break;
                     case MelleVex.MODULATION_TYPE_E.MODULATION_SWEEP:
                         {
@@ -310,7 +310,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationSweepStopFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStopFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -347,7 +347,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierDutyCycle failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierDutyCycle failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
@@ -372,7 +372,7 @@ namespace AFGTouchUI
             {
                 switch (m_eModulationType)
                 {
-                    case MelleVex.MODULATION_TYPE_E.MODULATION_DISABLE:
+                    case MelleVex.MODULATION_TYPE_E.MODULATION_NONE:
                         break;
                     case MelleVex.MODULATION_TYPE_E.MODULATION_SWEEP:
                         {
@@ -383,7 +383,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetModulationSweepStepNumber failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStepNumber failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -469,7 +469,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierNoiseLevel failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierNoiseLevel failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -488,7 +488,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierVocm failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierVocm failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -520,7 +520,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierLoadImpedance failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLoadImpedance failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -540,7 +540,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierInitialDelay failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierInitialDelay failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -617,7 +617,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierOutputHighLimit failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOutputHighLimit failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -686,7 +686,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetCarrierOutputLowLimit failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOutputLowLimit failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -705,7 +705,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "SetFullScaleCorrectionGain failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetFullScaleCorrectionGain failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -740,7 +740,7 @@ namespace AFGTouchUI
                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                         SetParameterMsgBox();
 
-                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.ERROR, "EnableModulationSweepTrigger failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.UNKNOWN);
+                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "EnableModulationSweepTrigger failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
 

@@ -28,7 +28,7 @@ namespace AFGTouchUI
         /// </summary>
         public void SetPanelSelectionButtons(string strPanelName, string strButtonName, string dictKey)
         {
-            if (galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
             m_dispTimerCmdB.Start();
             // Cleared on every call, so it ends up true only when this call opens the file browser
@@ -246,7 +246,7 @@ namespace AFGTouchUI
         /// </summary>
         private void SetGenerationModeFromBurstType()
         {
-            if (this.m_eBurstType == BURST_TYPE_E.N_CYCLES || this.m_eBurstType == BURST_TYPE_E.SINGLE_CYCLE)
+            if (this.m_eBurstType == BURST_TYPE_E.N_CYCLES || this.m_eBurstType == BURST_TYPE_E.ONE_CYCLE)
             {
                 this.m_eGenerationMode = GENERATION_MODE_E.BURST_TRIGGERED;
             }
@@ -278,25 +278,25 @@ namespace AFGTouchUI
                 this.m_Story.RepeatBehavior = new RepeatBehavior(1.0);
                 this.m_Story.Begin(this, true);
             }
-            if (galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
-            galvaVia.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
+            CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
 
             this.SetFalseSlideGraph_SlideParameter();
             this.PKeyboard.SelectFocus();
         }
         /// <summary>
-        /// Undoes StoryOpenKey_Completed. The keyboard is collapsed only after the slide-out
+        /// Undoes StoryOpenKey_Completed. The keyboard is hidden only after the slide-out
         /// animation has finished.
         /// </summary>
         private void StoryCloseKey_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            if (galvaVia.SetValueByNameControl(this,typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this,typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                 CmdB.Opacity = 1;
-            galvaVia.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
+            CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
 
-            this.PKeyboard.Visibility = Visibility.Collapsed;
+            this.PKeyboard.Visibility = Visibility.Hidden;
             this.SetTrueSlideGraph_SlideParameter();
         }
         private void StoryOpenSettings_Completed(object sender, EventArgs e)
@@ -305,17 +305,17 @@ namespace AFGTouchUI
         }
         private void StoryCloseSettings_Completed(object sender, EventArgs e)
         {
-            // The settings panel is collapsed once the close animation has ended. The legend is
+            // The settings panel is hidden once the close animation has ended. The legend is
             // then refreshed from any settings that changed.
             this.m_Story.Stop(this);
-            SettingsPanel.Visibility = Visibility.Collapsed;
+            SettingsPanel.Visibility = Visibility.Hidden;
             this.SetLegend();
         }
         private void StoryCloseViewPopUp_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            galvaVia.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
-            if (galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+            CommonFunctions.galvaVia.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                 CmdB.Opacity = 1;
 
             PopUpMarker.Visibility = Visibility.Collapsed;
@@ -324,8 +324,8 @@ namespace AFGTouchUI
         private void StoryOpenViewPopUp_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            galvaVia.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
-            if (galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            CommonFunctions.galvaVia.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
         }
         /// <summary>
@@ -342,7 +342,7 @@ namespace AFGTouchUI
             if (this.m_iWizardActualState == 0)
             {
                 this.m_Story.Stop(this);
-                this.ImportPanel.Visibility = Visibility.Collapsed;
+                this.ImportPanel.Visibility = Visibility.Hidden;
                 this.SetTrueSlideGraph_SlideParameter();
             }
         }
@@ -353,12 +353,12 @@ namespace AFGTouchUI
         private void StoryCloseSummary_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            this.SumLegend.Visibility = Visibility.Collapsed;
+            this.SumLegend.Visibility = Visibility.Hidden;
         }
         private void StoryOpenExplorerF_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            if (galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
             // The comparison with the window's own Visibility is true when the import panel is
             // shown while the window is visible. The panel is then disabled and covered by a
@@ -373,25 +373,25 @@ namespace AFGTouchUI
         private void StoryCloseExplorerF_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            this.ExplorerF.Visibility = Visibility.Collapsed;
+            this.ExplorerF.Visibility = Visibility.Hidden;
             ExplorerF.PanelSaveVisibility = false;
             ExplorerF.ExtensionEnabled = true;
-            if (galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                 CmdB.Opacity = 1;
             if (ImportPanel.Visibility == this.Visibility)
             {
                 ImportPanel.IsEnabled = true;
                 ImportPanel.SetFakeDisable(Visibility.Hidden, 0.5);
             }
-            // The sliders are re-enabled only when the import panel is Hidden. When it is
-            // Collapsed they stay disabled.
+            // The sliders are re-enabled only when the import panel is closed (Hidden). While it
+            // is open they stay disabled.
             if (ImportPanel.Visibility == Visibility.Hidden)
                 this.SetTrueSlideGraph_SlideParameter();
         }
         private void StoryCloseToolsMore_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            ToolsMore.Visibility = Visibility.Collapsed;
+            ToolsMore.Visibility = Visibility.Hidden;
         }
         private void StoryOpenToolsMore_Completed(object sender, EventArgs e)
         {
@@ -429,7 +429,7 @@ namespace AFGTouchUI
             this.m_stryLittle.Completed -= new EventHandler(M_stryLittle_Completed);
 
             if (this.m_stryLittle.Name == "StoryPanelHidden")
-                this.ImportPanel.Visibility = Visibility.Collapsed;
+                this.ImportPanel.Visibility = Visibility.Hidden;
         }
         #endregion
         #region Had to re Name Panel Visible Element

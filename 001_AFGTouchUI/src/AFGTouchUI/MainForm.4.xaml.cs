@@ -270,7 +270,7 @@ namespace AFGTouchUI
 
             // Standard and modulation modes share the same label; any other mode leaves the label
             // unchanged.
-            if (gme == MelleVex.GENERATION_MODE_E.STANDARD)
+            if (gme == MelleVex.GENERATION_MODE_E.CONTINUOUS)
                 LModulationParameter.Content = "MODULATION - CH" + ((int)m_eChannel + 1).ToString();
             else if (gme == MelleVex.GENERATION_MODE_E.SWEEP)
                 LModulationParameter.Content = "SWEEP - CH" + ((int)m_eChannel + 1).ToString();
@@ -613,7 +613,7 @@ namespace AFGTouchUI
 
                     ////////////// MODULATION ///////////
                     WaveformGenerator.CreateWaveformSamples(
-                        CommonFunctions.SignalType.WAVEFORM_SQUARE,
+                        CommonFunctions.SignalType.Rectangle,
                         (uint)uiSamples,
                         Modulation,
                         PercentageOfHop,
@@ -705,7 +705,7 @@ namespace AFGTouchUI
                             dLeadingEdge, dTrailingEdge, dSymmetry, uiDelay, dPulseDelay, dNoiseAmplitudeAsCarrier);
 
                     ////////////// MODULATION ///////////
-                    WaveformGenerator.CreateWaveformSamples(CommonFunctions.SignalType.WAVEFORM_SQUARE, (uint)uiSamples, Modulation, PercentageOfHopPSK,
+                    WaveformGenerator.CreateWaveformSamples(CommonFunctions.SignalType.Rectangle, (uint)uiSamples, Modulation, PercentageOfHopPSK,
                         1.0, (double)uiCycles, AmplitudeOfModulationPSK, dphase, dDutyCycles, dLeadingEdge, dTrailingEdge,
                         dSymmetry, uiDelay, dPulseDelay, 1.0);
 
@@ -1046,7 +1046,7 @@ namespace AFGTouchUI
 
                 case MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_PULSE:
                     WaveformGenerator.CreateWaveformSamples(
-                        CommonFunctions.SignalType.WAVEFORM_PULSE,
+                        CommonFunctions.SignalType.Pulse,
                         uiSamples,
                         listdValueCarrier,
                         dCarrierAmplitude,
@@ -1064,7 +1064,7 @@ namespace AFGTouchUI
                     break;
                 case MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_RAMP:
                     WaveformGenerator.CreateWaveformSamples(
-                        CommonFunctions.SignalType.WAVEFORM_RAMP,
+                        CommonFunctions.SignalType.IncreaseRamp,
                         (uint)uiSamples,
                         listdValueCarrier,
                         dCarrierAmplitude,
@@ -1089,7 +1089,7 @@ namespace AFGTouchUI
                                                     uiCycles);
                     break;
                 case MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE:
-                    WaveformGenerator.CreateSineCosine(CommonFunctions.SignalType.WAVEFORM_SINE,
+                    WaveformGenerator.CreateSineCosine(CommonFunctions.SignalType.Sine,
                                                         uiSamples,
                                                         listdValueCarrier,
                                                         (double)dCarrierAmplitude,
@@ -1100,7 +1100,7 @@ namespace AFGTouchUI
                     break;
                 case MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SQUARE:
                     WaveformGenerator.CreateWaveformSamples(
-                                                CommonFunctions.SignalType.WAVEFORM_SQUARE,
+                                                CommonFunctions.SignalType.Rectangle,
                                                 uiSamples,
                                                 listdValueCarrier,
                                                 (double)dCarrierAmplitude,

@@ -34,7 +34,7 @@ namespace AFGTouchUI
                         // breaks, gives length 0 and lands in the "not sufficient" message below.
                         if (strLines != null) if (strLines.Length > 0)
                         {
-                            if (eFileType == MelleVex.FILE_TYPE_E.ARB_WAVEFORM)
+                            if (eFileType == MelleVex.FILE_TYPE_E.ARB_CARRIER)
                             {
                                 uint unSamples = (uint)strLines.Length;
                                 var adSamples = new double[unSamples];
@@ -73,11 +73,11 @@ namespace AFGTouchUI
                                         // is modal, so the method waits for the user.
                                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                         SetParameterMsgBox();
-                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                             "It is occurred an error during the parsing of the line " + (nPos + 1).ToString() + "!\r\n" +
                                             "Value = [" + strLines[nPos] + "]",
-                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                         msgBoxWPF.ShowDialog();
                                         break;
                                     }
@@ -104,10 +104,10 @@ namespace AFGTouchUI
                                     {
                                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                         SetParameterMsgBox();
-                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_VALUE,
+                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                             "SetCarrierWaveformArbitrary Error!",
-                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                         msgBoxWPF.ShowDialog();
                                     }
                                 }
@@ -139,11 +139,11 @@ namespace AFGTouchUI
                                                 bParseCorrect = false;
                                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                                 SetParameterMsgBox();
-                                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                     "It is occurred an error during the parsing of the line " + (nPos + 1).ToString() + "!\r\n" +
                                                     "Value = [" + strLines[nPos] + "]",
-                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                                 msgBoxWPF.ShowDialog();
                                                 break;
                                             }
@@ -167,10 +167,10 @@ namespace AFGTouchUI
                                             {
                                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                                 SetParameterMsgBox();
-                                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_VALUE,
+                                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                     "SetModulationWaveformArbitrary Error!",
-                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                                 msgBoxWPF.ShowDialog();
                                             }
                                         }
@@ -179,10 +179,10 @@ namespace AFGTouchUI
                                     {
                                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                         SetParameterMsgBox();
-                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                 "The waveform samples number is bigger than 16384!",
-                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                         msgBoxWPF.ShowDialog();
                                     }
                                 }
@@ -215,11 +215,11 @@ namespace AFGTouchUI
                                                     bParseCorrect = false;
                                                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                                     SetParameterMsgBox();
-                                                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                                                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                         "It is occurred an error during the parsing of the line " + (nPos + 1).ToString() + "!\r\n" +
                                                         "Value = [" + strLines[nPos] + "]",
-                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                                     msgBoxWPF.ShowDialog();
                                                     break;
                                                 }
@@ -242,10 +242,10 @@ namespace AFGTouchUI
                                                 {
                                                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                                     SetParameterMsgBox();
-                                                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_VALUE,
+                                                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                         "SetModulationSweepUserDefinedProfile Error!",
-                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                                     msgBoxWPF.ShowDialog();
                                                 }
                                             }
@@ -254,10 +254,10 @@ namespace AFGTouchUI
                                         {
                                             msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                             SetParameterMsgBox();
-                                            msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                                            msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                     "The waveform samples number is bigger than 16384!",
-                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                             msgBoxWPF.ShowDialog();
                                         }
                                     }
@@ -267,10 +267,10 @@ namespace AFGTouchUI
                                         // here, after the file has already been read and split.
                                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                         SetParameterMsgBox();
-                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                                 "Wrong file type!",
-                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                                CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                                         msgBoxWPF.ShowDialog();
                                     }
                         }
@@ -278,10 +278,10 @@ namespace AFGTouchUI
                         {
                             msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                             SetParameterMsgBox();
-                            msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                            msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                                     "The waveform samples number is not sufficient!",
-                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                                    CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                             msgBoxWPF.ShowDialog();
                         }
                     }
@@ -289,10 +289,10 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                             "It is occurred an error during the file parsing!\n\r",
-                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                            CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                         msgBoxWPF.ShowDialog();
                     }
                 }
@@ -300,10 +300,10 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.MESSAGEBOX_WARNING,
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR,
                         "The file\n\r" + strFileName + "\r\nnot exists!",
-                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_OK,
-                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.MESSAGEBOX_BUTTON_CANCEL);
+                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK,
+                        CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.CANCEL);
                     msgBoxWPF.ShowDialog();
                 }
             }

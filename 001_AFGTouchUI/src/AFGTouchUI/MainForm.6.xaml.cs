@@ -4,23 +4,15 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Management;
 using NationalInstruments.Controls;
-using System.Management.Instrumentation;
 using System.Windows.Resources;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using CustomControlLibrary;
 using System.Windows.Threading;
 using AFGTouchUI.Properties;
-using AFGControl;
-using NationalInstruments.Restricted;
 using FPMap;
-using AFGTouchUI.EnumerationsClasses;
-using NationalInstruments.Controls.Rendering;
-using AFGTouchUI.StringValues;
-using AFGTouchUI.Tee;
 using CommonFunctions;
 using GraphLibrary;
-using ColorWizard;
 
 namespace AFGTouchUI {
     /// <summary>
@@ -33,6 +25,7 @@ namespace AFGTouchUI {
         /// </summary>
         public MainForm() {
             InitializeComponent();
+            InitializeMainForm();
             ConnectEventHandlers();
         }
 

@@ -12,12 +12,8 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Threading;
 using Microsoft.Win32;
-using CCLibrary = CustomControlLibrary;
 using MouseKeyboardActivityMonitor;
-using NationalInstruments.Common.Internal.TypeDispatching;
 using NationalInstruments.Controls;
-using NationalInstruments.Controls.Rendering;
-using NationalInstruments.NIUnicode;
 using NationalInstruments;
 using CommonFunctions;
 using System.Security.Cryptography;
@@ -77,6 +73,8 @@ namespace AFGTouchUI
 
             SettingsPanel.m_DvcSet.TS_00.CheckLeft += DeviceSettings_RefClock_ValueChangedEventHandler;
             SettingsPanel.m_DvcSet.TS_00.CheckRight += DeviceSettings_RefClock_ValueChangedEventHandler;
+            SettingsPanel.m_DvcSet.TS_10.CheckLeft += DeviceSettings_ChCoupling_ValueChangedEventHandler;
+            SettingsPanel.m_DvcSet.TS_10.CheckRight += DeviceSettings_ChCoupling_ValueChangedEventHandler;
             SettingsPanel.m_DvcSet.TBD_01.ValueChanged += DeviceSettings_ExtRefClockFreq_ValueChangedEventHandler;
 
             // Popup
@@ -169,7 +167,7 @@ namespace AFGTouchUI
                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
 
                 SetParameterMsgBox();
-                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.TYPE_ERROR, "DEMO MODE", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.TYPE_OK_ONLY, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.TYPE_EMPTY);
+                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "DEMO MODE", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                 if ((bool)msgBoxWPF.ShowDialog() == true)
                 {
@@ -379,7 +377,7 @@ namespace AFGTouchUI
                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
 
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.TYPE_ERROR, "GetCarrierAmplitude failed!", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.TYPE_OK_ONLY, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.TYPE_EMPTY);
+                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "GetCarrierAmplitude failed!", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                         if ((bool)msgBoxWPF.ShowDialog() == true)
                         {
@@ -410,7 +408,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
 
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.TYPE_ERROR, "GetCarrierOffset failed!", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.TYPE_OK_ONLY, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.TYPE_EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "GetCarrierOffset failed!", CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                     if ((bool)msgBoxWPF.ShowDialog() == true)
                     {

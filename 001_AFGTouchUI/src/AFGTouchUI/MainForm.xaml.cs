@@ -42,7 +42,7 @@ namespace AFGTouchUI
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelTrigger.TriggerSource = eNewTriggerSource;
                     // Only channel 1 feeds objTriggerDataEventArgs; changes on other channels
                     // reach the device model but not these event arguments.
-                    if (m_eChannel == CHANNEL_E.CHANNEL_1)
+                    if (m_eChannel == CHANNEL_E.CHANNEL_A)
                     {
                         objTriggerDataEventArgs.m_eTriggerSource = eNewTriggerSource;
                     }
@@ -52,8 +52,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetTriggerSource failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetTriggerSource failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -74,7 +74,7 @@ namespace AFGTouchUI
                 if (eRes == RETURN_CODE_E.RETURN_OK)
                 {
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelTrigger.TriggerInterval = PopUpTrigger.TBD_00.Value;
-                    if (m_eChannel == CHANNEL_E.CHANNEL_1)
+                    if (m_eChannel == CHANNEL_E.CHANNEL_A)
                     {
                         objTriggerDataEventArgs.m_dTriggerInterval = PopUpTrigger.TBD_00.Value;
                     }
@@ -84,8 +84,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetTriggerTimerInterval failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetTriggerTimerInterval failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -110,8 +110,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetTriggerInputThreshold fail!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetTriggerInputThreshold fail!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -149,7 +149,7 @@ namespace AFGTouchUI
                 if (eRes == RETURN_CODE_E.RETURN_OK)
                 {
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelTrigger.TriggerSlope = eNewValue;
-                    if (m_eChannel == CHANNEL_E.CHANNEL_1)
+                    if (m_eChannel == CHANNEL_E.CHANNEL_A)
                     {
                         objTriggerDataEventArgs.m_eTriggerSlope = eNewValue;
                     }
@@ -159,8 +159,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetTriggerSlope failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetTriggerSlope failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -186,8 +186,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetMarkerLevel failed!" + galvaVia.GetErrorDescription(),
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetMarkerLevel failed!" + galvaVia.GetErrorDescription(),
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -222,8 +222,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetMarkerSkew failed!" + galvaVia.GetErrorDescription(),
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetMarkerSkew failed!" + galvaVia.GetErrorDescription(),
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -253,8 +253,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "Enable/Disable Marker output failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "Enable/Disable Marker output failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -292,8 +292,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetReferenceClock fail!" + galvaVia.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetReferenceClock fail!" + galvaVia.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -325,8 +325,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetExtRefereceClockFrequency fail!" + galvaVia.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetExtRefereceClockFrequency fail!" + galvaVia.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -405,8 +405,8 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetChannelsCoupled failed!" + galvaVia.GetErrorDescription(),
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetChannelsCoupled failed!" + galvaVia.GetErrorDescription(),
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -459,8 +459,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetCarrierShape failed!" + galvaVia.GetErrorDescription() + galvaVia.GetErrorDescription(),
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierShape failed!" + galvaVia.GetErrorDescription() + galvaVia.GetErrorDescription(),
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -510,8 +510,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "FunctionGeneratorRunMode failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRunMode failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -562,8 +562,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetModulationType failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationType failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -614,8 +614,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetModulationShape failed!\nThe Modulation Source will be set to Internal",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationShape failed!\nThe Modulation Source will be set to Internal",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)
@@ -661,8 +661,8 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.BOX_ERROR, "SetModulationSweepMode failed!",
-                            MESSAGEBOX_BUTTON_TYPE_E.BUTTON_OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON_NONE);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepMode failed!",
+                            MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
                     if (result == Y)

@@ -10,6 +10,7 @@ using System.Windows.Threading;
 using CCLibrary;
 using CommonFunctions;
 using CustomControlLibrary;
+using zallaRen;
 
 namespace AFGTouchUI
 {
@@ -284,7 +285,7 @@ namespace AFGTouchUI
 						strContent = strContent + "Copyright @ " + DateTime.Now.Year.ToString() + " | MelleVex S.r.l\n";
 						strContent = strContent + "www.mellevex.example";
 
-						msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.INFO, strContent, MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON4);
+						msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.INFO, strContent, MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
 						msgBoxWPF.ShowDialog();
 
@@ -602,7 +603,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.ALERT, "File not Correct", MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.BUTTON4);
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "File not Correct", MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     bool? result = msgBoxWPF.ShowDialog();
                     if (result == true)
                     {
@@ -613,7 +614,7 @@ namespace AFGTouchUI
                 {
                     // An accepted file is stored under the arbitrary-file slot chosen by
                     // eArbFileType. Any other type leaves bPassFile false.
-                    if (eArbFileType == MelleVex.FILE_TYPE_E.ARB_SHAPE)
+                    if (eArbFileType == MelleVex.FILE_TYPE_E.ARB_CARRIER)
                     {
                         m_strFileArbitraryShape = eventApp.VectorName[1];
                         bPassFile = true;
