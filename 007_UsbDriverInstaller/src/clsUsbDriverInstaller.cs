@@ -313,7 +313,9 @@ namespace UsbDriverInstaller
 				}
 				catch(Exception e)
 				{
-					MessageBox.Show(e.Message, "test", MessageBoxButton.OK, MessageBoxImage.Information);
+					// Without the driver files there is nothing to register.
+					m_strErrorMessageProperty = e.Message;
+					return;
 				}
 				
 				// WinDriver's windrvr6.inf is installed first; the loader INF and then the device
@@ -327,7 +329,8 @@ namespace UsbDriverInstaller
 			}
 			catch(Exception e)
 			{
-				MessageBox.Show(e.Message, "UsbDriverInstaller", MessageBoxButton.OK, MessageBoxImage.Warning);
+				// The window shows it and sets exit code 1 once the worker has ended.
+				m_strErrorMessageProperty = e.Message;
 			}
 		}
 

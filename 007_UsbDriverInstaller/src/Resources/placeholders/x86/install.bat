@@ -1,0 +1,1 @@
+placeholder for install.bat (x86)
