@@ -167,6 +167,7 @@ namespace UsbDriverInstaller
 							// Without a path nothing is installed, and the run is reported as
 							// failed.
 							m_labelMessage.Content = "Installation failed!";
+							Environment.ExitCode = 1;
 							SetTimeout(MESSAGE_DELAY);
 							m_eState = STATE_ENUM_TYPE.CLOSING;
 						}
