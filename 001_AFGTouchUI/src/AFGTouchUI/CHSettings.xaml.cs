@@ -35,6 +35,15 @@ namespace AFGTouchUI
             Grid.SetRow(SP_41, 2);
             TBD_11.IsEnabled = true;
 
+            // Captions of the rows left visible.
+            L_00.Content = "Marker Out";
+            L_01.Content = "Trigger In";
+            L_11.Content = "Delay[s]";
+            L_20.Content = "Load[Ω]";
+            L_30.Content = "Vocm[V]";
+            L_40.Content = "Noise[V]";
+            L_31.Content = "High Limit[V]";
+            L_41.Content = "Low Limit[V]";
         }
 
         //Name of the channel
@@ -202,8 +211,8 @@ namespace AFGTouchUI
         public void UpdateVocm()
         {
             double dVocm = 0.0;
-            eCHANNEL_ERROR eRetStat = clsHWInterface.GetCarrierVocm(m_eChannel, out dVocm);
-            if (eRetStat == eCHANNEL_ERROR.NO_ERROR)
+            RETURN_CODE_E eRetStat = clsHWInterface.GetCarrierVocm(m_eChannel, out dVocm);
+            if (eRetStat == RETURN_CODE_E.RETURN_OK)
             {
                 // The range is refreshed before the value is assigned, so the value is checked
                 // against the current range.
@@ -369,7 +378,7 @@ namespace AFGTouchUI
 
                 // Copies the new label text into ContentLabelAssociated of the editor in the same
                 // panel whose NameLabelAssociated equals this label's name.
-                galvaVia.SetValueByNameControl(sLabel.Parent,
+                CommonFunctions.galvaVia.SetValueByNameControl(sLabel.Parent,
                                              typeof(ucHighlightTextBoxDoubleWPF),
                                              "ContentLabelAssociated",
                                              "NameLabelAssociated",

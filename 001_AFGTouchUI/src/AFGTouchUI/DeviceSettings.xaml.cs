@@ -18,6 +18,10 @@ namespace AFGTouchUI
         public DeviceSettings()
         {
             InitializeComponent();
+
+            NameChannel.Content = "DEVICE SETTINGS";
+            L_00.Content = "Ref. Clock";
+            L_01.Content = "Ext. Clock[MHz]";
             
             TS_00.ContentButtonRight = "Internal";
             TS_00.ContentButtonLeft = "External";

@@ -8,6 +8,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using CommonFunctions;
 using CustomControlLibrary;
+using zallaRen;
 using System.ComponentModel;
 
 namespace AFGTouchUI
@@ -137,9 +138,9 @@ namespace AFGTouchUI
         public void InitializeControlImages()
         {
             String strRoot = "ImagesSplitButton\\ImagesLoaded\\";
-            // Only STANDARD and MODULATION get images. Any other form type still loads the
+            // Only CARRIER and MODULATION get images. Any other form type still loads the
             // modulation controls.
-            if (m_eFormType == MelleVex.FORM_TYPE_E.STANDARD)
+            if (m_eFormType == MelleVex.FORM_TYPE_E.CARRIER)
             {
                 System.Windows.Controls.Image[,] imageMatrixWaveform = new System.Windows.Controls.Image[4, 4];
 
@@ -284,7 +285,7 @@ namespace AFGTouchUI
                 }
             }
             // Each form starts with a sine carrier and amplitude modulation.
-            if (m_eFormType == MelleVex.FORM_TYPE_E.STANDARD)
+            if (m_eFormType == MelleVex.FORM_TYPE_E.CARRIER)
                 LoadCarrierControls(MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE, MelleVex.MODULATION_TYPE_E.MODULATION_AMPLITUDE);
             else
                 LoadModulationControls(MelleVex.MODULATION_TYPE_E.MODULATION_AMPLITUDE, MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE);
@@ -568,9 +569,6 @@ namespace AFGTouchUI
                     L_22.Content = "Trailing[s]";// second parameter: Edge Time
 
                     TBD_11.strActualUnitMeasure = "s";
-                    // After the Duty/Width choice above, this sets the unit to "%" even when
-                    // Width[s] is shown.
-                    TBD_20.strActualUnitMeasure = "%";
 
                     TBD_21.strActualUnitMeasure = "s";
                     TBD_22.strActualUnitMeasure = "s";
@@ -1016,7 +1014,7 @@ namespace AFGTouchUI
                     // A coupled channel other than FIRST follows the first channel's burst
                     // settings, so both the count and the mode picker are locked. This is applied
                     // after the N-cycles rule, so it takes precedence.
-                    if ((EChannel != MelleVex.CHANNEL_E.FIRST) && m_bIsChannelCoupled)
+                    if ((EChannel != MelleVex.CHANNEL_E.CHANNEL_A) && m_bIsChannelCoupled)
                     {
                         TBD_00.IsEnabled = false;
                         SBTypeSelector.Enable = false;
@@ -1100,7 +1098,7 @@ namespace AFGTouchUI
             m_bIsChannelCoupled = isChannelCoupled;
             // Only a channel other than FIRST, and only while coupled, loses its own run-mode
             // choice. FIRST always stays selectable.
-            if ((channel != MelleVex.CHANNEL_E.FIRST) && m_bIsChannelCoupled)
+            if ((channel != MelleVex.CHANNEL_E.CHANNEL_A) && m_bIsChannelCoupled)
             {
                 SBRunMode.Enable = false;
                 LSP_2.IsEnabled = false;
@@ -1338,7 +1336,7 @@ namespace AFGTouchUI
                 // The new label text goes to the text box in the same StackPanel whose
                 // NameLabelAssociated equals this label's Name. For that reason every branch that
                 // relabels a text box also sets NameLabelAssociated to "L_xx".
-                galvaVia.SetValueByNameControl(lbl.Parent, typeof(CustomControlLibrary.ucHighlightTextBoxDoubleWPF),
+                CommonFunctions.galvaVia.SetValueByNameControl(lbl.Parent, typeof(CustomControlLibrary.ucHighlightTextBoxDoubleWPF),
                                                  "ContentLabelAssociated", "NameLabelAssociated",
                                                  e.NewValue, lbl.Name);
 
@@ -1353,7 +1351,7 @@ namespace AFGTouchUI
                 // This is the same coupling rule as CoupleChannels. When the panel is enabled
                 // again, a coupled channel other than FIRST keeps its run mode locked to the first
                 // channel.
-                if ((EChannel != MelleVex.CHANNEL_E.FIRST) && m_bIsChannelCoupled)
+                if ((EChannel != MelleVex.CHANNEL_E.CHANNEL_A) && m_bIsChannelCoupled)
                 {
                     SBRunMode.Enable = false;
                     LSP_2.IsEnabled = false;
@@ -1387,7 +1385,7 @@ namespace AFGTouchUI
         {
             // Tapping a label switches its format only on the standard form, and only while the
             // matching AlreadyChanged flag is false.
-            if ((m_eFormType == MelleVex.FORM_TYPE_E.STANDARD) &&
+            if ((m_eFormType == MelleVex.FORM_TYPE_E.CARRIER) &&
                 (!m_bLabelFreqAlreadyChanged))
             {
                 ChangeLabelFormatFrequency();
@@ -1419,7 +1417,7 @@ namespace AFGTouchUI
 
         private void L_00_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if ((m_eFormType == MelleVex.FORM_TYPE_E.STANDARD) &&
+            if ((m_eFormType == MelleVex.FORM_TYPE_E.CARRIER) &&
                 (!m_bLabelAmpOffAlreadyChanged))
             {
                 ChangeLabelFormatAmplitude();
@@ -1482,7 +1480,7 @@ namespace AFGTouchUI
 
         private void L_20_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if ((m_eFormType == MelleVex.FORM_TYPE_E.STANDARD) &&
+            if ((m_eFormType == MelleVex.FORM_TYPE_E.CARRIER) &&
                 (!m_bLabelDutyAlreadyChanged) &&
                 (m_eCarrierShape == MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_PULSE))
             {

@@ -8,8 +8,6 @@ using System.Windows.Threading;
 using CustomControlLibrary;
 
 using GraphLibrary;
-using GlobalVar;
-using AT_Global_Function_Library;
 using CommonFunctions;
 
 namespace AFGTouchUI

@@ -8,8 +8,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 
 using CustomControlLibrary;
-using GlobalVar;
-using AT_Global_Function_Library;
 using CommonFunctions;
 
 namespace AFGTouchUI

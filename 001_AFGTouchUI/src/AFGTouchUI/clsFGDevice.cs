@@ -166,6 +166,7 @@ namespace AFGTouchUI
             m_ListFGChannel[destCh].FGChannelCarrier.Symmetry = m_ListFGChannel[sourceCh].FGChannelCarrier.Symmetry;
             m_ListFGChannel[destCh].FGChannelCarrier.Vocm = m_ListFGChannel[sourceCh].FGChannelCarrier.Vocm;
             m_ListFGChannel[destCh].FGChannelCarrier.FileNameArbitrary = m_ListFGChannel[sourceCh].FGChannelCarrier.FileNameArbitrary;
+            m_ListFGChannel[destCh].FGChannelCarrier.SamplesArbitrary = m_ListFGChannel[sourceCh].FGChannelCarrier.SamplesArbitrary;
 
             // Channel Modulation Values
             m_ListFGChannel[destCh].FGChannelModulation.BurstCount = m_ListFGChannel[sourceCh].FGChannelModulation.BurstCount;

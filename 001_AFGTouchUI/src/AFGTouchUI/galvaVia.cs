@@ -319,17 +319,17 @@ namespace AFGTouchUI
         {
             dAmplitude = 0.0;
             dOffset = 0.0;
-            // Symmetric default, the inverse of AmplitudeToHighLowLevel: high 3 and low -1 give
-            // amplitude 2 and offset 1.
-            dAmplitude = (dHighVoltage - dLowVoltage) / 2.0;
-            dOffset = dHighVoltage - Math.Abs(dAmplitude);
 
-            // This clamp runs after the default result is computed, so it affects only the
-            // shape-specific branches below.
+            // A low level above the high level is clamped to it before any result is computed.
             if (dLowVoltage > dHighVoltage)
             {
                 dLowVoltage = dHighVoltage;
             }
+
+            // Symmetric default, the inverse of AmplitudeToHighLowLevel: high 3 and low -1 give
+            // amplitude 2 and offset 1.
+            dAmplitude = (dHighVoltage - dLowVoltage) / 2.0;
+            dOffset = dHighVoltage - Math.Abs(dAmplitude);
 
             if (eShape == WAVEFORM_SHAPE_E.WAVEFORM_HAVERSINE ||
                  eShape == WAVEFORM_SHAPE_E.WAVEFORM_LORENTZ ||
