@@ -13,7 +13,7 @@ namespace zallaRen
     /// Value formatter that sends all display and parsing through one EngineeringFormatInfo and a
     /// fixed format string, such as "S2" or "S0".
     /// </summary>
-    internal class clsEngineeringValueFormatter
+    public class clsEngineeringValueFormatter
         : ValueFormatter
     {
         private readonly EngineeringFormatInfo m_objFormatter;
@@ -37,6 +37,14 @@ namespace zallaRen
         {
             this.m_objFormatter = formatter;
             this.m_strFormat = format;
+        }
+
+        /// <summary>
+        /// The format string given to the constructor, such as "S2".
+        /// </summary>
+        public string Format
+        {
+            get { return m_strFormat; }
         }
 
         protected override string FormatCore<TData>(TData value, ValuePresenterArgs args)

@@ -563,9 +563,7 @@ namespace CommonFunctions
             {
                 int iStep_I = numbCycles * (int)(uiSamples / uiCycles);
 
-                // The start time also adds the sample index of the cycle, so only the first cycle
-                // starts at the window edge.
-                double dTime = dLowerTime + dLowerTime_x2_phase + (iStep_I);
+                double dTime = dLowerTime + dLowerTime_x2_phase;
                 double dDiscrete = System.Math.Abs(dLowerTime) * 2 / (int)(uiSamples / uiCycles);
 
                 for (int i = iStep_I; i < iStep_I + (int)(uiSamples / uiCycles); i++)
@@ -601,11 +599,10 @@ namespace CommonFunctions
             for (int numbCycles = 0; numbCycles < uiCycles; numbCycles++)
             {
                 int iStep_I = numbCycles * (int)(uiSamples / uiCycles);
-                double dTime = dPoint + dPoint_x2_phase + iStep_I;
+                double dTime = dPoint + dPoint_x2_phase;
                 double dDiscrete = System.Math.Abs(dPoint) * 2 / (int)(uiSamples / uiCycles);
 
-                // Each cycle pass rewrites the whole buffer, so only the last pass remains.
-                for (int i = 0; i < uiSamples; i++)
+                for (int i = iStep_I; i < iStep_I + (int)(uiSamples / uiCycles); i++)
                 {
                     double dValueForce = 0.5 * (1 - Math.Cos(dTime));
                     listdValues[i] = dAmplitude * dValueForce + dOffset;
@@ -758,10 +755,10 @@ namespace CommonFunctions
                 levelNumber = 1;
             }
 
-            // Step height is the amplitude divided by the level count, rounded to 2 decimals. The
-            // first level starts one step up, and DivRem on the absolute index adds another step
-            // at every multiple of uiSamples/levels.
-            float x = (float)System.Math.Round(dAmplitude / levelNumber, 2);
+            // Step height is the amplitude divided by the level count, rounded to 2 decimals. DivRem
+            // on the index from iDelay adds a step at the start of each of the levels, so the
+            // first level is one step and the last is the amplitude, above the offset.
+            float x = 0;
             double[] arr = new double[(int)uiSamples];
 
             for (int i = iDelay; i < uiSamples + iDelay && i < listdValues.Count; i++)
@@ -771,25 +768,25 @@ namespace CommonFunctions
                 // Segments shorter than the level count never step.
                 if ((int)(uiSamples / levelNumber) > 0)
                 {
-                    System.Math.DivRem(i, (int)(uiSamples / levelNumber), out rem);
+                    System.Math.DivRem(i - iDelay, (int)(uiSamples / levelNumber), out rem);
                 }
                 else
                 {
                     rem = 1;
                 }
 
-                if (rem == 0)
+                if (rem == 0 && (i - iDelay) / (int)(uiSamples / levelNumber) < levelNumber)
                 {
                     x += (float)System.Math.Round(dAmplitude / levelNumber, 2);
                 }
 
                 if (iInvert == 1)
                 {
-                    arr[i - iDelay] = x;
+                    arr[i - iDelay] = x + dOffset;
                 }
                 else
                 {
-                    listdValues[i] = x;
+                    listdValues[i] = x + dOffset;
                 }
             }
 
@@ -1130,10 +1127,10 @@ namespace CommonFunctions
                 iRealValue = ReturnIndexByFrequency(ref ui32Counter_2, ui32Mmod, Points);
                 double dVValueModul = listdValuesModulation[iRealValue];
 
-                // Modulation values are taken as roughly -1..1, so the factor (1 + m) lies in
-                // 0..2; the fixed divider of 2.2 keeps the product a little under the carrier's
-                // own span. dModulationDepth and both frequencies beyond their comparison are not
-                // used.
+                // The caller builds the modulating wave with the depth as its amplitude (80 %
+                // gives -0.8..0.8), so the depth reaches the result through (1 + m), here 0.2..1.8;
+                // dModulationDepth, the same depth in percent, is not applied a second time. The
+                // fixed divider of 2.2 keeps the product a little under the carrier's own span.
                 listdValuesResult[i] = (dVValue) * (1 + dVValueModul) / dAMDivider + dOffset;
             }
 

@@ -156,7 +156,7 @@ namespace GraphLibrary
                 Size size = LScaleY.DesiredSize;
 
                 UpdatePositionObject(LScaleY, (Griglia.Poly.G1.ActualWidth-(Griglia.Poly.ColumnGraph.ActualWidth+ Griglia.Poly.ColumnSpace2.ActualWidth))
-                    +Griglia.Poly.OffsetMargin +m_DrawScalaY[i].X+ Griglia.Margin.Top -size.Width-10, 
+                    +Griglia.Poly.OffsetMargin +m_DrawScalaY[i].X+ Griglia.Margin.Left -size.Width-10, 
                     m_DrawScalaY[i].Y+ Griglia.Margin.Top - size.Height / 2 + dShift);
 
                 CanvasUpdateLabel.Children.Add(LScaleY);

@@ -44,6 +44,7 @@ namespace GraphLibrary {
 
         public GraphLabel() {
             InitializeComponent();
+            Zoom.Griglia.Poly.AddHandler(GraphPolyline.ChangeCustomEvent, new GraphPolyline.UserControlCustomEventHandler(Info_SizeChangingCustom));
         }
 
         #region attribute color
