@@ -13,11 +13,13 @@ namespace zallaRen
     /// Value formatter that sends all display and parsing through one EngineeringFormatInfo and a
     /// fixed format string, such as "S2" or "S0".
     /// </summary>
-    internal class clsEngineeringValueFormatter
+    public class clsEngineeringValueFormatter
         : ValueFormatter
     {
         private readonly EngineeringFormatInfo m_objFormatter;
         private readonly string m_strFormat;
+
+        public string Format => m_strFormat;
 
         /// <summary>
         /// Creates an instance of the EngineeringValueFormatter class using the default provider.

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using NationalInstruments.Controls;
-using NationalInstruments.Core;
-using NationalInstruments.Controls.Rendering;
 
 namespace CustomControlLibrary
 {

@@ -462,10 +462,10 @@ namespace CustomControlLibrary
                         drive_diskname = tvi.Header.ToString().Replace(m_strIdHDD, "");
                     else if (tvi.Header.ToString().Contains(m_strIdFile))
                         drive_diskname = tvi.Header.ToString().Replace(m_strIdFile, "");
-                    else if (tvi.Header.ToString().Contains(m_strIdDirectory))
-                        drive_diskname = tvi.Header.ToString().Replace(m_strIdDirectory, "");
                     else if (tvi.Header.ToString().Contains(m_strIdWaveImp))
                         drive_diskname = tvi.Header.ToString().Replace(m_strIdWaveImp, "");
+                    else if (tvi.Header.ToString().Contains(m_strIdDirectory))
+                        drive_diskname = tvi.Header.ToString().Replace(m_strIdDirectory, "");
                     if (drive_diskname.Contains(@"\"))
                     {
                         slash = "";
@@ -935,10 +935,10 @@ namespace CustomControlLibrary
                 lbl.Content = tvi.Header.ToString().Replace(m_strIdHDD, "");
             else if (tvi.Header.ToString().Contains(m_strIdFile))
                 lbl.Content = tvi.Header.ToString().Replace(m_strIdFile, "");
-            else if (tvi.Header.ToString().Contains(m_strIdDirectory))
-                lbl.Content = tvi.Header.ToString().Replace(m_strIdDirectory, "");
             else if (tvi.Header.ToString().Contains(m_strIdWaveImp))
                 lbl.Content = tvi.Header.ToString().Replace(m_strIdWaveImp, "");
+            else if (tvi.Header.ToString().Contains(m_strIdDirectory))
+                lbl.Content = tvi.Header.ToString().Replace(m_strIdDirectory, "");
             lbl.FontSize = m_dFontSize + 5;
             lbl.Foreground = (Brush)bc.ConvertFromString("#3F3F3F"); ;
             lbl.VerticalContentAlignment = VerticalAlignment.Center;

@@ -1,7 +1,6 @@
 using System;
 
 using CommonFunctions;
-using CommonFunctions.Struct;
 
 using System.Windows;
 using System.Windows.Controls;

@@ -21,7 +21,7 @@ namespace CustomControlLibrary
         #region EventDefinitionForCustomObject
 
         //Delegate definition for the custom events
-        public delegate void UserControlCustomEventHandler(object sender, UserControlCustomEventArgs e);
+        public delegate void UserControlCustomEventHandler(object sender, CommonFunctions.UserControlCustomEventArgs e);
 
         //Event for forced simulation
         public static readonly RoutedEvent ClickButtonUpForced = EventManager.RegisterRoutedEvent("PreviewMouseLeftButtonUp_ElementSelected", RoutingStrategy.Bubble, typeof(UserControlCustomEventHandler), typeof(UploadPanel));
@@ -1734,7 +1734,7 @@ namespace CustomControlLibrary
         {
             // m_iIndexObject must index a loaded waveform. The args carry {modality, file path}.
             string strName=(string)m_vectObjWaves[m_iIndexObject].GetType().GetProperty("Tag").GetValue(m_vectObjWaves[m_iIndexObject],null);
-            UserControlCustomEventArgs newEventArgs = new UserControlCustomEventArgs(UploadPanel.ChangeCustomEvent, new string[] {m_strModality,strName}, null);
+            CommonFunctions.UserControlCustomEventArgs newEventArgs = new CommonFunctions.UserControlCustomEventArgs(UploadPanel.ChangeCustomEvent, new string[] {m_strModality,strName}, null);
             RaiseEvent(newEventArgs);
         }
 

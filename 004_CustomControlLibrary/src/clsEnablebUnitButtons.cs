@@ -163,11 +163,11 @@ namespace CustomControlLibrary
             {
                 // With a start index, every prefix from start to end is enabled, and none is if
                 // the maximum's prefix lies below the resolution's. Without a start, the maximum
-                // must reach kilo, and only that one prefix is enabled: resolution 1 with maximum
-                // 5e6 shows only M.
+                // must reach kilo, and the prefixes from k up are enabled: resolution 1 with
+                // maximum 5e6 shows k and M.
                 if (iStart == -1)
                 {
-                    iStart = iEnd;
+                    iStart = 4;
                 }
                 // Resolution 1e-3 with maximum 2000 enables m and k.
                 for (int i = iStart; i <= iEnd; i++)

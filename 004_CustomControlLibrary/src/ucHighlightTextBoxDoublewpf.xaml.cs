@@ -15,6 +15,7 @@ using Microsoft.Win32;
 using CommonFunctions;
 using NationalInstruments;
 using FPMap;
+using zallaRen;
 
 namespace CustomControlLibrary
 {
