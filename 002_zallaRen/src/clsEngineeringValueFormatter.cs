@@ -19,8 +19,6 @@ namespace zallaRen
         private readonly EngineeringFormatInfo m_objFormatter;
         private readonly string m_strFormat;
 
-        public string Format => m_strFormat;
-
         /// <summary>
         /// Creates an instance of the EngineeringValueFormatter class using the default provider.
         /// </summary>
