@@ -48,6 +48,50 @@ public class AFGTouchUITests
 		}
 	}
 
+	// Setup save/load (.set): every channel setting written to a setup file, the arbitrary carrier
+	// samples and the device's coupling and clock included, comes back when the file is read.
+	[Fact]
+	public void SetupFile_ReadsBackWhatWasWritten()
+	{
+		clsFGDevice objDevice = new clsFGDevice(2);
+		clsFGChannel objCh = objDevice.ListFGChannel[1];
+		object[] aParts = { objCh, objCh.FGChannelCarrier, objCh.FGChannelModulation, objCh.FGChannelTrigger };
+		foreach (object objPart in aParts)
+		{
+			foreach (PropertyInfo prop in objPart.GetType().GetProperties())
+			{
+				if (prop.CanWrite)
+				{
+					prop.SetValue(objPart, OtherValue(prop.PropertyType, prop.GetValue(objPart)));
+				}
+			}
+		}
+		objDevice.AreChannelCoupled = true;
+		objDevice.ExtRefClockFreq = 10e6;
+		string strFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".set");
+
+		clsFGDevice.WriteSetupFile(strFile, objDevice);
+		clsFGDevice objRead = clsFGDevice.ReadSetupFile(strFile);
+		File.Delete(strFile);
+
+		clsFGChannel objReadCh = objRead.ListFGChannel[1];
+		object[] aReadParts = { objReadCh, objReadCh.FGChannelCarrier, objReadCh.FGChannelModulation, objReadCh.FGChannelTrigger };
+		for (int i = 0; i < aParts.Length; i++)
+		{
+			foreach (PropertyInfo prop in aParts[i].GetType().GetProperties())
+			{
+				if (prop.PropertyType.IsValueType || prop.PropertyType == typeof(string))
+				{
+					Assert.True(Equals(prop.GetValue(aParts[i]), prop.GetValue(aReadParts[i])), prop.Name);
+				}
+			}
+		}
+		Assert.Equal(objCh.FGChannelCarrier.SamplesArbitrary, objReadCh.FGChannelCarrier.SamplesArbitrary);
+		Assert.True(objRead.AreChannelCoupled);
+		Assert.Equal(10e6, objRead.ExtRefClockFreq);
+		Assert.Equal(2, objRead.ListFGChannel.Count);
+	}
+
 	private static object OtherValue(Type type, object objCurrent)
 	{
 		if (type == typeof(double)) return (double)objCurrent + 1.25;

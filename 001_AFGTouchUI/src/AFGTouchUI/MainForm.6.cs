@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -68,7 +67,7 @@ namespace AFGTouchUI
             string strError = "";
             try
             {
-                objSetup = ReadSetupFile(strFileName);
+                objSetup = clsFGDevice.ReadSetupFile(strFileName);
             }
             catch (Exception objException)
             {
@@ -114,7 +113,7 @@ namespace AFGTouchUI
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(strFileName));
-                WriteSetupFile(strFileName, objFGDevice);
+                clsFGDevice.WriteSetupFile(strFileName, objFGDevice);
             }
             catch (Exception objException)
             {
@@ -126,25 +125,6 @@ namespace AFGTouchUI
             }
         }
 
-        /// <summary>
-        /// The model is [Serializable]; the data contract serializer writes such a type field by
-        /// field, private fields included, as XML.
-        /// </summary>
-        private static void WriteSetupFile(string strFileName, clsFGDevice objDevice)
-        {
-            using (FileStream objStream = File.Create(strFileName))
-            {
-                new DataContractSerializer(typeof(clsFGDevice)).WriteObject(objStream, objDevice);
-            }
-        }
-
-        private static clsFGDevice ReadSetupFile(string strFileName)
-        {
-            using (FileStream objStream = File.OpenRead(strFileName))
-            {
-                return (clsFGDevice)new DataContractSerializer(typeof(clsFGDevice)).ReadObject(objStream);
-            }
-        }
         #endregion
 
         #region Channels

@@ -1,5 +1,7 @@
 #region References
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
 #endregion //References
 
 namespace AFGTouchUI
@@ -234,6 +236,25 @@ namespace AFGTouchUI
                     // never touches index 0. With 4 channels it copies 0→1, 0→2 and 0→3.
                     CopyDataCoupled(0, i);
                 }
+            }
+        }
+        /// <summary>
+        /// Writes a setup file (.set). The model is [Serializable]; the data contract serializer
+        /// writes such a type field by field, private fields included, as XML.
+        /// </summary>
+        public static void WriteSetupFile(string strFileName, clsFGDevice objDevice)
+        {
+            using (FileStream objStream = File.Create(strFileName))
+            {
+                new DataContractSerializer(typeof(clsFGDevice)).WriteObject(objStream, objDevice);
+            }
+        }
+
+        public static clsFGDevice ReadSetupFile(string strFileName)
+        {
+            using (FileStream objStream = File.OpenRead(strFileName))
+            {
+                return (clsFGDevice)new DataContractSerializer(typeof(clsFGDevice)).ReadObject(objStream);
             }
         }
     }
