@@ -179,6 +179,11 @@ namespace AFGTouchUI
                 SendChannelToInstrument(i);
 
                 clsFGChannelCarrier objCarrier = objFGDevice.ListFGChannel[i].FGChannelCarrier;
+                // A range that moves a field's value raises the field's handler, which stores the
+                // moved value in the model (the fields start at 0, below the load and gain ranges),
+                // so the model's values are read before the ranges are set.
+                double[] adValue = { objCarrier.InitialDelay, objCarrier.LoadImpedance, objCarrier.FullScaleCorrection, objCarrier.Vocm,
+                                     objCarrier.OutputHighLimit, galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel), objCarrier.OutputLowLimit };
                 ChannelSettings.GetCarrierZeroRange();
                 ChannelSettings.GetCarrierVocmRange();
                 ChannelSettings.GetCarrierInitialDelayRange();
@@ -187,13 +192,13 @@ namespace AFGTouchUI
                 ChannelSettings.GetCarrierOutputLowLimitRange();
                 ChannelSettings.GetCarrierNoiseLevelRange();
 
-                ChannelSettings.TBD_11.Value = objCarrier.InitialDelay;
-                ChannelSettings.TBD_20.Value = objCarrier.LoadImpedance;
-                ChannelSettings.TBD_21.Value = objCarrier.FullScaleCorrection;
-                ChannelSettings.TBD_30.Value = objCarrier.Vocm;
-                ChannelSettings.TBD_31.Value = objCarrier.OutputHighLimit;
-                ChannelSettings.TBD_40.Value = galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel);
-                ChannelSettings.TBD_41.Value = objCarrier.OutputLowLimit;
+                ChannelSettings.TBD_11.Value = adValue[0];
+                ChannelSettings.TBD_20.Value = adValue[1];
+                ChannelSettings.TBD_21.Value = adValue[2];
+                ChannelSettings.TBD_30.Value = adValue[3];
+                ChannelSettings.TBD_31.Value = adValue[4];
+                ChannelSettings.TBD_40.Value = adValue[5];
+                ChannelSettings.TBD_41.Value = adValue[6];
                 ChannelSettings.DisableControls(m_bIsRunning);
             }
             m_eChannel = eCurrentChannel;
