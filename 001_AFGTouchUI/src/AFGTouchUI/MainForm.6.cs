@@ -430,12 +430,23 @@ namespace AFGTouchUI
             if (m_eShape != objCarrier.Shape)
             {
                 m_cbShape_SelectionChanged(null, null);
+                // The panel writes its values below without the handlers, so the level the noise
+                // field shows is sent here (noise is a DC level plus this level).
+                if (m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
+                {
+                    clsHWInterface.SetCarrierNoiseLevel(m_eChannel, objCarrier.NoiseLevelAsCarrier);
+                }
             }
             uint u32Burst = (m_eBurstType == BURST_TYPE_E.ONE_CYCLE) ? 1 : objModulation.BurstCount;
             if (m_eGenerationMode != objChannel.GenerationMode || u32Burst != m_u32BurstNumber)
             {
                 m_u32BurstNumber = u32Burst;
                 RunMode_SelectionChanged(null, null);
+                // In sweep the carrier frequency is the start frequency and the modulation
+                // frequency the inverse of the sweep period, so the new mode's values are sent,
+                // as SendChannelToInstrument sends them.
+                clsHWInterface.SetCarrierFrequency(m_eChannel, (m_eGenerationMode == GENERATION_MODE_E.SWEEP) ? objCarrier.StartSweepFrequency : objCarrier.Frequency);
+                clsHWInterface.SetModulationFrequency(m_eChannel, (m_eGenerationMode == GENERATION_MODE_E.SWEEP) ? 1 / objModulation.SweepPeriod : objModulation.ModulationFrequency);
             }
             if (m_eModulationType != objModulation.ModulationType)
             {
