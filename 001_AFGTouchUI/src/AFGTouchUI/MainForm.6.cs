@@ -383,7 +383,9 @@ namespace AFGTouchUI
                 SelectSplitButton(Pstandard.SBRunMode, dictRunMode.First(kv => kv.Value == m_eGenerationMode).Key);
                 Pmodulation.SBTypeSelector.Name = "SweepModeType";
             }
-            UpdateLabelTab(m_eGenerationMode);
+            // The tab knows the burst by the mode of its selector cell; the other burst modes
+            // would leave the previous channel's tab text.
+            UpdateLabelTab((m_eModulationType == MODULATION_TYPE_E.MODULATION_BURST) ? GENERATION_MODE_E.BURST_TRIGGERED : m_eGenerationMode);
 
             CHANNEL_E eChannel = (CHANNEL_E)iChannel;
             clsFGChannelTrigger objTrigger = objChannel.FGChannelTrigger;
