@@ -34,7 +34,7 @@ namespace AFGTouchUI
         /// <param name="e"></param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            SplashScreen objSplashScreen = new SplashScreen("Resources\\Splash.jpg");
+            SplashScreen objSplashScreen = new SplashScreen("Resources/Splash.jpg");
             objSplashScreen.Show(false, true);
 
             // Press-and-hold is turned off so that a long touch does not become a right-click on
