@@ -179,6 +179,11 @@ namespace AFGTouchUI
                 SendChannelToInstrument(i);
 
                 clsFGChannelCarrier objCarrier = objFGDevice.ListFGChannel[i].FGChannelCarrier;
+                // A range that moves a field's value raises the field's handler, which stores the
+                // moved value in the model (the fields start at 0, below the load and gain ranges),
+                // so the model's values are read before the ranges are set.
+                double[] adValue = { objCarrier.InitialDelay, objCarrier.LoadImpedance, objCarrier.FullScaleCorrection, objCarrier.Vocm,
+                                     objCarrier.OutputHighLimit, galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel), objCarrier.OutputLowLimit };
                 ChannelSettings.GetCarrierZeroRange();
                 ChannelSettings.GetCarrierVocmRange();
                 ChannelSettings.GetCarrierInitialDelayRange();
@@ -187,13 +192,13 @@ namespace AFGTouchUI
                 ChannelSettings.GetCarrierOutputLowLimitRange();
                 ChannelSettings.GetCarrierNoiseLevelRange();
 
-                ChannelSettings.TBD_11.Value = objCarrier.InitialDelay;
-                ChannelSettings.TBD_20.Value = objCarrier.LoadImpedance;
-                ChannelSettings.TBD_21.Value = objCarrier.FullScaleCorrection;
-                ChannelSettings.TBD_30.Value = objCarrier.Vocm;
-                ChannelSettings.TBD_31.Value = objCarrier.OutputHighLimit;
-                ChannelSettings.TBD_40.Value = galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel);
-                ChannelSettings.TBD_41.Value = objCarrier.OutputLowLimit;
+                ChannelSettings.TBD_11.Value = adValue[0];
+                ChannelSettings.TBD_20.Value = adValue[1];
+                ChannelSettings.TBD_21.Value = adValue[2];
+                ChannelSettings.TBD_30.Value = adValue[3];
+                ChannelSettings.TBD_31.Value = adValue[4];
+                ChannelSettings.TBD_40.Value = adValue[5];
+                ChannelSettings.TBD_41.Value = adValue[6];
                 ChannelSettings.DisableControls(m_bIsRunning);
             }
             m_eChannel = eCurrentChannel;
@@ -378,7 +383,9 @@ namespace AFGTouchUI
                 SelectSplitButton(Pstandard.SBRunMode, dictRunMode.First(kv => kv.Value == m_eGenerationMode).Key);
                 Pmodulation.SBTypeSelector.Name = "SweepModeType";
             }
-            UpdateLabelTab(m_eGenerationMode);
+            // The tab knows the burst by the mode of its selector cell; the other burst modes
+            // would leave the previous channel's tab text.
+            UpdateLabelTab((m_eModulationType == MODULATION_TYPE_E.MODULATION_BURST) ? GENERATION_MODE_E.BURST_TRIGGERED : m_eGenerationMode);
 
             CHANNEL_E eChannel = (CHANNEL_E)iChannel;
             clsFGChannelTrigger objTrigger = objChannel.FGChannelTrigger;
@@ -425,12 +432,23 @@ namespace AFGTouchUI
             if (m_eShape != objCarrier.Shape)
             {
                 m_cbShape_SelectionChanged(null, null);
+                // The panel writes its values below without the handlers, so the level the noise
+                // field shows is sent here (noise is a DC level plus this level).
+                if (m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
+                {
+                    clsHWInterface.SetCarrierNoiseLevel(m_eChannel, objCarrier.NoiseLevelAsCarrier);
+                }
             }
             uint u32Burst = (m_eBurstType == BURST_TYPE_E.ONE_CYCLE) ? 1 : objModulation.BurstCount;
             if (m_eGenerationMode != objChannel.GenerationMode || u32Burst != m_u32BurstNumber)
             {
                 m_u32BurstNumber = u32Burst;
                 RunMode_SelectionChanged(null, null);
+                // In sweep the carrier frequency is the start frequency and the modulation
+                // frequency the inverse of the sweep period, so the new mode's values are sent,
+                // as SendChannelToInstrument sends them.
+                clsHWInterface.SetCarrierFrequency(m_eChannel, (m_eGenerationMode == GENERATION_MODE_E.SWEEP) ? objCarrier.StartSweepFrequency : objCarrier.Frequency);
+                clsHWInterface.SetModulationFrequency(m_eChannel, (m_eGenerationMode == GENERATION_MODE_E.SWEEP) ? 1 / objModulation.SweepPeriod : objModulation.ModulationFrequency);
             }
             if (m_eModulationType != objModulation.ModulationType)
             {
