@@ -764,7 +764,7 @@ namespace AFGTouchUI
                             m_iStateMachineButtonDownFrontPanel = 0;
                             return;
                         }
-                        m_iStateMachineButtonUpFrontPanel = 0;
+                        m_iStateMachineButtonDownFrontPanel = 0;
                     }
                 }
             }
