@@ -1732,8 +1732,12 @@ namespace CustomControlLibrary
         /// </summary>
         private void RaiseNewInfoCustomEvent()
         {
-            // m_iIndexObject must index a loaded waveform. The args carry {modality, file path}.
-            string strName=(string)m_vectObjWaves[m_iIndexObject].GetType().GetProperty("Tag").GetValue(m_vectObjWaves[m_iIndexObject],null);
+            // The args carry {modality, file path}. Browse is also pressed while m_iIndexObject
+            // indexes no loaded waveform (an empty folder, or one file with index 1 selected): the
+            // path is then empty.
+            string strName = "";
+            if (m_iIndexObject < m_vectObjWaves.Count)
+                strName=(string)m_vectObjWaves[m_iIndexObject].GetType().GetProperty("Tag").GetValue(m_vectObjWaves[m_iIndexObject],null);
             CommonFunctions.UserControlCustomEventArgs newEventArgs = new CommonFunctions.UserControlCustomEventArgs(UploadPanel.ChangeCustomEvent, new string[] {m_strModality,strName}, null);
             RaiseEvent(newEventArgs);
         }
