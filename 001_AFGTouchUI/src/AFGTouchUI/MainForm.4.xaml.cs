@@ -381,7 +381,7 @@ namespace AFGTouchUI
                     // their offset added after modulation instead, through dOffsetSinePWM_AM, so
                     // the offset is applied exactly once whatever the shape.
                     double dOffsetSinePWM = dOffset;
-                    if (m_eShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE)
+                    if (fgChannel.FGChannelCarrier.Shape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE)
                         dOffsetSinePWM = 0;
 
                     ////////////// CARRIER ///////////
@@ -430,7 +430,7 @@ namespace AFGTouchUI
                     // This mirrors the check above: a sine already carries the offset, any other
                     // shape gets it here.
                     double dOffsetSinePWM_AM = 0;
-                    if (m_eShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE)
+                    if (fgChannel.FGChannelCarrier.Shape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE)
                         dOffsetSinePWM_AM = dOffset;
 
                     WaveformGenerator.DDSGeneratorAM(
