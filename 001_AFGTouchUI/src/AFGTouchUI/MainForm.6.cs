@@ -378,6 +378,12 @@ namespace AFGTouchUI
                 SelectSplitButton(Pstandard.SBRunMode, dictRunMode.First(kv => kv.Value == m_eGenerationMode).Key);
                 Pmodulation.SBTypeSelector.Name = "SweepModeType";
             }
+            // The wizard's last step puts the two selectors back to these cells. btnWizard keeps
+            // them itself; the wizard started at load finds them here.
+            m_iWizard_SBRunMode_RowPreviousSelected = Pstandard.SBRunMode.GetRowCellSelected;
+            m_iWizard_SBRunMode_ColumnPreviousSelected = Pstandard.SBRunMode.GetColumnCellSelected;
+            m_iWizard_SBStandardWaveform_RowPreviousSelected = Pstandard.SBStandardWaveform.GetRowCellSelected;
+            m_iWizard_SBStandardWaveform_ColumnPreviousSelected = Pstandard.SBStandardWaveform.GetColumnCellSelected;
             UpdateLabelTab(m_eGenerationMode);
 
             CHANNEL_E eChannel = (CHANNEL_E)iChannel;
