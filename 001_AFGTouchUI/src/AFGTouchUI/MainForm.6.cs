@@ -150,6 +150,14 @@ namespace AFGTouchUI
                 objFGDevice.ExtRefClockFreq = 10;
             }
 
+            // The instrument refuses channel coupling while it generates, so the output stops.
+            if (m_bIsRunning)
+            {
+                clsHWInterface.FunctionGeneratorStop();
+                m_bIsRunning = false;
+                SetButtonRun();
+            }
+
             bool bWasLoading = m_bIsLoading;
             m_bIsLoading = true;
 
@@ -608,13 +616,6 @@ namespace AFGTouchUI
         /// </summary>
         private void DefaultSettings()
         {
-            if (m_bIsRunning)
-            {
-                clsHWInterface.FunctionGeneratorStop();
-                m_bIsRunning = false;
-                SetButtonRun();
-            }
-
             LoadChannels(true);
 
             LoadGraph(true);
