@@ -1322,7 +1322,8 @@ namespace AFGTouchUI
             Pmodulation.LoadModulationControls(m_eModulationType, m_eShape);
 
             clsFGChannel objChannel = objFGDevice.ListFGChannel[(int)m_eChannel];
-            m_eGenerationMode = eGenerationMode;
+            // The callers pass the first channel's mode; the state is the current channel's.
+            m_eGenerationMode = objChannel.GenerationMode;
             m_eShape = objChannel.FGChannelCarrier.Shape;
             m_eModulationType = objChannel.FGChannelModulation.ModulationType;
         }
