@@ -150,6 +150,14 @@ namespace AFGTouchUI
                 objFGDevice.ExtRefClockFreq = 10;
             }
 
+            // The instrument refuses channel coupling while it generates, so the output stops.
+            if (m_bIsRunning)
+            {
+                clsHWInterface.FunctionGeneratorStop();
+                m_bIsRunning = false;
+                SetButtonRun();
+            }
+
             bool bWasLoading = m_bIsLoading;
             m_bIsLoading = true;
 
@@ -383,6 +391,12 @@ namespace AFGTouchUI
                 SelectSplitButton(Pstandard.SBRunMode, dictRunMode.First(kv => kv.Value == m_eGenerationMode).Key);
                 Pmodulation.SBTypeSelector.Name = "SweepModeType";
             }
+            // The wizard's last step puts the two selectors back to these cells. btnWizard keeps
+            // them itself; the wizard started at load finds them here.
+            m_iWizard_SBRunMode_RowPreviousSelected = Pstandard.SBRunMode.GetRowCellSelected;
+            m_iWizard_SBRunMode_ColumnPreviousSelected = Pstandard.SBRunMode.GetColumnCellSelected;
+            m_iWizard_SBStandardWaveform_RowPreviousSelected = Pstandard.SBStandardWaveform.GetRowCellSelected;
+            m_iWizard_SBStandardWaveform_ColumnPreviousSelected = Pstandard.SBStandardWaveform.GetColumnCellSelected;
             // The tab knows the burst by the mode of its selector cell; the other burst modes
             // would leave the previous channel's tab text.
             UpdateLabelTab((m_eModulationType == MODULATION_TYPE_E.MODULATION_BURST) ? GENERATION_MODE_E.BURST_TRIGGERED : m_eGenerationMode);
@@ -620,13 +634,6 @@ namespace AFGTouchUI
         /// </summary>
         private void DefaultSettings()
         {
-            if (m_bIsRunning)
-            {
-                clsHWInterface.FunctionGeneratorStop();
-                m_bIsRunning = false;
-                SetButtonRun();
-            }
-
             LoadChannels(true);
 
             LoadGraph(true);
@@ -1333,7 +1340,8 @@ namespace AFGTouchUI
             Pmodulation.LoadModulationControls(m_eModulationType, m_eShape);
 
             clsFGChannel objChannel = objFGDevice.ListFGChannel[(int)m_eChannel];
-            m_eGenerationMode = eGenerationMode;
+            // The callers pass the first channel's mode; the state is the current channel's.
+            m_eGenerationMode = objChannel.GenerationMode;
             m_eShape = objChannel.FGChannelCarrier.Shape;
             m_eModulationType = objChannel.FGChannelModulation.ModulationType;
         }
