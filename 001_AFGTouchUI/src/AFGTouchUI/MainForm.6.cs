@@ -1082,6 +1082,12 @@ namespace AFGTouchUI
             {
                 GraphLibrary.GraphLabel objGraph = (GraphLibrary.GraphLabel)gridPage.Children[iCh];
                 objGraph.SetMaxMinValue(dMax, dMin);
+                // SetMaxMinValue does not redraw: a layer already on screen is drawn again with the
+                // common range, one not yet loaded draws itself when it loads.
+                if (objGraph.IsLoaded)
+                {
+                    objGraph.InitializeTrace();
+                }
                 objGraph.LabelMaxValueContent = Math.Round(dMax, 4).ToString();
                 objGraph.LabelMidValueContent = Math.Round((dMax + dMin) / 2, 4).ToString();
                 objGraph.LabelMinValueContent = Math.Round(dMin, 4).ToString();
