@@ -1091,7 +1091,8 @@ namespace AFGTouchUI
                 objGraph.LabelMaxValueContent = Math.Round(dMax, 4).ToString();
                 objGraph.LabelMidValueContent = Math.Round((dMax + dMin) / 2, 4).ToString();
                 objGraph.LabelMinValueContent = Math.Round(dMin, 4).ToString();
-                objGraph.LabelValueRangeVisibility = (iCh == iPage) ? Visibility.Visible : Visibility.Collapsed;
+                // Every layer keeps its range labels (the same text on each): a layer without them
+                // has a wider plot column, so its wave would not lie on the others' time scale.
                 Panel.SetZIndex(objGraph, (iCh == iPage) ? 1 : 0);
             }
         }
