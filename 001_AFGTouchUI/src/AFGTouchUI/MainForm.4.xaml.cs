@@ -845,10 +845,10 @@ namespace AFGTouchUI
                 || (objFGDevice.ListFGChannel[iCh].FGChannelCarrier.Shape == MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_SINE &&
                 fgChannel.FGChannelModulation.ModulationType != MelleVex.MODULATION_TYPE_E.MODULATION_NONE))
             {
-                // A sine uses a range of plus and minus the offset magnitude around the offset;
-                // with zero offset it falls back to 0.5, giving a range of -0.5 to 0.5.
-                double width = dOffset;
-                if (dOffset == 0)
+                // A sine uses a range of plus and minus its amplitude around the offset, so an AM
+                // envelope shows against the full carrier; with zero amplitude it falls back to 0.5.
+                double width = dCarrierOffsetOfSample;
+                if (dCarrierOffsetOfSample == 0)
                 {
                     width = 0.5;
                 }
