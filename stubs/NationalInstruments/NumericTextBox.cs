@@ -15,7 +15,7 @@ namespace NationalInstruments.Controls
 {
     /// <summary>
     /// A box holding one number inside Range. The inner TextBox shows it through ValueFormatter;
-    /// Enter or leaving the box parses the typed text back (an unparsable text is restored). Up and
+    /// Enter or leaving the box parses an edited text back (an unparsable text is restored). Up and
     /// Down step by Interval when InteractionMode has ArrowKeys. Every change, typed or set through
     /// Value, is clamped to Range, raises ValueChanging (its handlers may change NewValue or
     /// cancel), is committed and raises ValueChanged.
@@ -24,6 +24,11 @@ namespace NationalInstruments.Controls
     {
         private readonly TextBox m_txtValue = new TextBox();
         private T m_value;
+        /// <summary>
+        /// The text last shown: leaving the box without editing it keeps the value, which its
+        /// rounded text would not give back exactly.
+        /// </summary>
+        private string m_strShownText;
         private T m_interval = T.One;
         private Range<T> m_range;
         private ValueFormatter m_valueFormatter;
@@ -146,6 +151,7 @@ namespace NationalInstruments.Controls
         {
             string strText = m_valueFormatter != null ? m_valueFormatter.FormatValue(m_value, new ValuePresenterArgs())
                                                       : m_value.ToString(null, CultureInfo.CurrentCulture);
+            m_strShownText = strText;
             // An unchanged text keeps the caret where it is.
             if (m_txtValue.Text != strText)
             {
@@ -155,6 +161,10 @@ namespace NationalInstruments.Controls
 
         private void CommitText()
         {
+            if (m_txtValue.Text == m_strShownText)
+            {
+                return;
+            }
             T parsed;
             bool bParsed = m_valueFormatter != null ? m_valueFormatter.TryParse(m_txtValue.Text, new ValuePresenterArgs(), out parsed)
                                                     : T.TryParse(m_txtValue.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed);
