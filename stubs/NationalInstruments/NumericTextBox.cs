@@ -60,7 +60,9 @@ namespace NationalInstruments.Controls
         }
 
         /// <summary>
-        /// A new range clamps the value into it.
+        /// A new range leaves Value as it is (its callers clamp it themselves, through Value); the
+        /// text shows it clamped, as CoercedValue. So no change is raised here, and the text is
+        /// never a value outside the range that was not typed.
         /// </summary>
         public Range<T> Range
         {
@@ -68,7 +70,7 @@ namespace NationalInstruments.Controls
             set
             {
                 m_range = value;
-                ChangeValue(m_value);
+                ShowValue();
             }
         }
 
@@ -144,8 +146,8 @@ namespace NationalInstruments.Controls
 
         private void ShowValue()
         {
-            string strText = m_valueFormatter != null ? m_valueFormatter.FormatValue(m_value, new ValuePresenterArgs())
-                                                      : m_value.ToString(null, CultureInfo.CurrentCulture);
+            string strText = m_valueFormatter != null ? m_valueFormatter.FormatValue(CoercedValue, new ValuePresenterArgs())
+                                                      : CoercedValue.ToString(null, CultureInfo.CurrentCulture);
             // An unchanged text keeps the caret where it is.
             if (m_txtValue.Text != strText)
             {
