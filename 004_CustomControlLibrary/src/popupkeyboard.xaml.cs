@@ -2917,7 +2917,7 @@ namespace CustomControlLibrary
                     if (CheckUnitMeasure('k') && CheckUnitMeasure('m'))
                     {
                         // Scroll Forward
-                        if ((m_btnMeasureVector[4].IsEnabled) && (CheckUnitMeasure('k') && m_strBothUnit[1] == 'k') || (!m_txtValue.Text.Contains('k')))
+                        if ((m_btnMeasureVector[4].IsEnabled) && (CheckUnitMeasure('k') && m_strBothUnit[3] == 'k') || (!m_txtValue.Text.Contains('k')))
                         {
                             SetMeasureUnit("k");
                             m_strBothUnit[3] = 'm';
