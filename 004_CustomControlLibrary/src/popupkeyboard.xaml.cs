@@ -414,7 +414,7 @@ namespace CustomControlLibrary
             get { return m_dCoarseIncrement; }
             set {
                 m_dCoarseIncrement = value;
-                LDelta.Content = "Δ COARSE = " + CommonFunctions.CommonFunction.ConvertNumericValueToStringFormat(m_dCoarseIncrement);
+                LDelta.Content = "Δ Fine = " + CommonFunctions.CommonFunction.ConvertNumericValueToStringFormat(m_dInterval);
             }
             
         }
