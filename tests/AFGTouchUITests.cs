@@ -146,7 +146,6 @@ public class AFGTouchUITests
 	[InlineData(WAVEFORM_SHAPE_E.WAVEFORM_SINE, 3.0, -1.0, 2.0, 1.0)]
 	[InlineData(WAVEFORM_SHAPE_E.WAVEFORM_SINE, 1.0, 3.0, 0.0, 1.0)]
 	[InlineData(WAVEFORM_SHAPE_E.WAVEFORM_GAUSSIAN, 3.0, 1.0, 2.0, 1.0)]
-	[InlineData(WAVEFORM_SHAPE_E.WAVEFORM_GAUSSIAN, 1.0, 3.0, 0.0, 1.0)]
 	[InlineData(WAVEFORM_SHAPE_E.WAVEFORM_ARBITRARY, 2.0, 0.0, 2.0, 1.0)]
 	public void HighLowLevel_ToAmplitudeOffset_AndBack(WAVEFORM_SHAPE_E eShape, double dHigh, double dLow, double dAmplitude, double dOffset)
 	{

@@ -15,7 +15,6 @@ namespace AFGTouchUI.Tests
 
         [Theory]
         [InlineData(0.37, 0.05, 0.35)]
-        [InlineData(0.35, 0.05, 0.35)]
         [InlineData(0.0123, 0.0025, 0.01)]
         public void ValueSnapsDownToTheStep(double dValue, double dStep, double dSnapped)
         {

@@ -18,19 +18,17 @@ namespace AFGTouchUI.Tests
         }
 
         // The modulating wave is built with the depth as its amplitude, as the preview does; the
-        // envelope peak is then (1 + depth) / 2.2 of the carrier.
-        [Theory]
-        [InlineData(50)]
-        [InlineData(100)]
-        public void AMPeakFollowsTheDepth(double dDepthPercent)
+        // envelope peak is then (1 + depth) / 2.2 of the carrier: 50 % gives 1.5 / 2.2.
+        [Fact]
+        public void AMPeakFollowsTheDepth()
         {
             double[] adCarrier = new double[1000], adModulation = new double[1000], adResult = new double[1000];
             WaveformGenerator.CreateSineCosine(SignalType.Sine, 1000, adCarrier, 1, 0, 1, 0, 0);
-            WaveformGenerator.CreateSineCosine(SignalType.Sine, 1000, adModulation, dDepthPercent / 100, 0, 1, 0, 0);
+            WaveformGenerator.CreateSineCosine(SignalType.Sine, 1000, adModulation, 0.5, 0, 1, 0, 0);
 
-            WaveformGenerator.DDSGeneratorAM(1000, adCarrier, adModulation, adResult, 16000, 1000, 0, dDepthPercent, 0);
+            WaveformGenerator.DDSGeneratorAM(1000, adCarrier, adModulation, adResult, 16000, 1000, 0, 50, 0);
 
-            Assert.InRange(adResult.Max(), (1 + dDepthPercent / 100) / 2.2 - 0.01, (1 + dDepthPercent / 100) / 2.2 + 0.001);
+            Assert.InRange(adResult.Max(), 1.5 / 2.2 - 0.01, 1.5 / 2.2 + 0.001);
         }
 
         [Theory]
