@@ -160,6 +160,49 @@ public class AFGTouchUITests
 		Assert.Equal(Math.Min(dLow, dHigh), dLowBack);
 	}
 
+	// Channel output settings: the output limits shown in volts go to the instrument as fractions
+	// of its 2 V span (-1 V is 0, +1 V is 1) and its ranges come back in volts; the noise level
+	// goes over half its 2 V full scale, so 0.25 V is 0.25.
+	[Fact]
+	public void ChannelSettings_VoltsToInstrumentFractionsAndBack()
+	{
+		Assert.Equal(0.0, galvaVia.VoltageToPercentageConversion(-1.0, 2.0));
+		Assert.Equal(0.75, galvaVia.VoltageToPercentageConversion(0.5, 2.0));
+		Assert.Equal(0.5, galvaVia.PercentageToVoltageConversion(0.75, 2.0));
+		Assert.Equal(0.25, galvaVia.NoiseLevelVoltageToPercentage(0.25));
+		Assert.Equal(1.0, galvaVia.NoiseLevelPercentageToVoltage(1.0));
+	}
+
+	// Trace log: once started, each record (such as an exception caught in the service hand-over)
+	// goes to this start's log file under the data folder.
+	[Fact]
+	public void TraceLog_WritesTheRecordToTheLogFile()
+	{
+		string strOldPath = CommonFunctions.UtilsShare.m_strPathData;
+		string strRoot = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		Directory.CreateDirectory(strRoot);
+		// The log joins its folders with '\' as on Windows: here they are part of the names.
+		CommonFunctions.UtilsShare.m_strPathData = Path.Combine(strRoot, "data");
+		try
+		{
+			clsAtTrace.Init();
+			clsAtTrace.Log(new InvalidOperationException("pipe lost"));
+
+			string strLog = Assert.Single(Directory.GetFiles(strRoot, "*trace_*.log", SearchOption.AllDirectories));
+			// The log keeps its file open for writing.
+			using (StreamReader objReader = new StreamReader(new FileStream(strLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+			{
+				Assert.Contains("pipe lost", objReader.ReadToEnd());
+			}
+		}
+		finally
+		{
+			CommonFunctions.UtilsShare.m_strPathData = strOldPath;
+			Trace.Close();
+			Directory.Delete(strRoot, true);
+		}
+	}
+
 	// A value the instrument refuses: the error text the program shows names the instrument's
 	// error code and the channel.
 	[Fact]

@@ -87,9 +87,9 @@ namespace AFGTouchUI
                     Trace.WriteLine(strMessage);
                     Trace.WriteLine(@"--------------------------------------------------------");
                     // Flushed at once so the record survives if the process dies right after
-                    // logging.
+                    // logging. The listener is left open: once closed it writes nothing more, so
+                    // every record after the first was lost.
                     Trace.Flush();
-                    Trace.Close();
 
                     // Mail goes out while the lock is still held, so other threads wait on the
                     // SMTP send before they can log.
