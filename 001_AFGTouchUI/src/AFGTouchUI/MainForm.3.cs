@@ -80,7 +80,7 @@ namespace AFGTouchUI
                         {
                             uint u32Burst;
 
-                            // A triggered burst always sends a count of 1 to the hardware,
+                            // A one-cycle burst always sends a count of 1 to the hardware,
                             // whatever the dial shows. Other burst types send the dial value.
                             if (m_eBurstType == MelleVex.BURST_TYPE_E.ONE_CYCLE)
                             {

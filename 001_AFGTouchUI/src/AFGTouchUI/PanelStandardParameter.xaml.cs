@@ -1011,7 +1011,7 @@ namespace AFGTouchUI
                         TBD_00.IsEnabled = true;
                     else
                         TBD_00.IsEnabled = false;
-                    // A coupled channel other than FIRST follows the first channel's burst
+                    // A coupled channel other than CHANNEL_A follows the first channel's burst
                     // settings, so both the count and the mode picker are locked. This is applied
                     // after the N-cycles rule, so it takes precedence.
                     if ((EChannel != MelleVex.CHANNEL_E.CHANNEL_A) && m_bIsChannelCoupled)
@@ -1096,8 +1096,8 @@ namespace AFGTouchUI
             // same lock.
             EChannel = channel;
             m_bIsChannelCoupled = isChannelCoupled;
-            // Only a channel other than FIRST, and only while coupled, loses its own run-mode
-            // choice. FIRST always stays selectable.
+            // Only a channel other than CHANNEL_A, and only while coupled, loses its own run-mode
+            // choice. CHANNEL_A always stays selectable.
             if ((channel != MelleVex.CHANNEL_E.CHANNEL_A) && m_bIsChannelCoupled)
             {
                 SBRunMode.Enable = false;
@@ -1349,7 +1349,7 @@ namespace AFGTouchUI
             if (this.IsEnabled)
             {
                 // This is the same coupling rule as CoupleChannels. When the panel is enabled
-                // again, a coupled channel other than FIRST keeps its run mode locked to the first
+                // again, a coupled channel other than CHANNEL_A keeps its run mode locked to the first
                 // channel.
                 if ((EChannel != MelleVex.CHANNEL_E.CHANNEL_A) && m_bIsChannelCoupled)
                 {
