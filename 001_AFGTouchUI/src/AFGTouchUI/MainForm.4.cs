@@ -690,6 +690,10 @@ namespace AFGTouchUI
             if (this.objFGDevice != null)
             {
                 this.LoadGraph(true);
+                if (CBAllChannelGraph.IsChecked == true)
+                {
+                    this.AllInOneGraphs();
+                }
             }
         }
         #endregion
