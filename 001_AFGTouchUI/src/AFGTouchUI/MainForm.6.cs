@@ -611,6 +611,10 @@ namespace AFGTouchUI
 
                 if (eArbFileType == FILE_TYPE_E.ARB_CARRIER)
                 {
+                    // SetPanelSelectionButtons has already put a PWM modulated channel to continuous
+                    // and no modulation, which the next SetControlPanels would send.
+                    m_eGenerationMode = objChannel.GenerationMode;
+                    m_eModulationType = objChannel.FGChannelModulation.ModulationType;
                     m_eShape = objChannel.FGChannelCarrier.Shape;
                     SelectSplitButton(Pstandard.SBStandardWaveform, dictWaveformShape.First(kv => kv.Value == m_eShape).Key);
                 }
