@@ -470,8 +470,7 @@ namespace CustomControlLibrary
             }
 
             // Selection starts at index 1, the second waveform. m_iElement takes the count of
-            // readable files, and only a non-zero count rebuilds the list, the view and the
-            // selection.
+            // readable files, and only a non-zero count rebuilds the list and the selection.
             m_iIndexObject = 1;
             m_iElement = vectGlTemp.Count;
             if (m_iElement != 0)
@@ -481,6 +480,12 @@ namespace CustomControlLibrary
                 AddWaves();
                 CreateGridList();
                 SelectCheckBox(m_iIndexObject);
+            }
+            else
+            {
+                // An empty folder still gets the spacers that AddSingleWave trims when the first
+                // file is imported, and that put its graph at child 4.
+                AddWaves();
             }
         }
         
