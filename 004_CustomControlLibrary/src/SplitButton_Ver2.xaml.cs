@@ -80,6 +80,12 @@ namespace CustomControlLibrary
         private int m_iRowCellSelected;
         private int m_iColumnCellSelected;
         /// <summary>
+        /// Cell shown by the main image. Hovering moves the indices above before any choice (and
+        /// leaving the popup keeps them), so the getters read these.
+        /// </summary>
+        private int m_iRowCellShown;
+        private int m_iColumnCellShown;
+        /// <summary>
         /// Set the dimensions of the object in terms of width and height
         /// </summary>
         private double m_dSetObjectWidth = 50;
@@ -286,7 +292,7 @@ namespace CustomControlLibrary
         {
             get
             {
-                return m_iRowCellSelected;
+                return m_iRowCellShown;
             }
         }
         /// <summary>
@@ -297,7 +303,7 @@ namespace CustomControlLibrary
         {
             get
             {
-                return m_iColumnCellSelected;
+                return m_iColumnCellShown;
             }
         }
         /// <summary>
@@ -428,6 +434,8 @@ namespace CustomControlLibrary
         /// </summary>
         private void SetPrimaryImage()
         {
+            m_iRowCellShown = m_iRowCellSelected;
+            m_iColumnCellShown = m_iColumnCellSelected;
             ImgPrimary.Source = m_imagesourceDefault[m_iRowCellSelected, m_iColumnCellSelected];
             if (m_strNameElementMatrix != null)
             {
