@@ -610,10 +610,12 @@ namespace AFGTouchUI
                         ResetParameterSplitButton();
                     }
                 }
-                else
+                else if (m_flagOpenFile)
                 {
-                    // An accepted file is stored under the arbitrary-file slot chosen by
-                    // eArbFileType. Any other type leaves bPassFile false.
+                    // A file accepted for the arbitrary choice that opened the explorer is stored
+                    // under the slot chosen by eArbFileType; one browsed from the import panel
+                    // only joins the library.
+                    m_flagOpenFile = false;
                     if (eArbFileType == MelleVex.FILE_TYPE_E.ARB_CARRIER)
                     {
                         m_strFileArbitraryShape = eventApp.VectorName[1];
