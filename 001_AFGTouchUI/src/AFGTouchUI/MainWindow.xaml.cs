@@ -574,7 +574,9 @@ namespace AFGTouchUI
             string actualExtension = Path.GetExtension(eventApp.VectorName[1]);
             bool bPassFile = false;
 
-            if (actualExtension == ".set")
+            // Save always writes a setup, whatever the typed extension: as a waveform the name
+            // would go to the import panel, which copies a file that does not exist.
+            if (actualExtension == ".set" || eventApp.VectorName[0] == "Save")
             {
                 if (eventApp.VectorName[0] == "Open")
                 {
