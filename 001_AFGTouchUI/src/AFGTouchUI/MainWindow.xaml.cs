@@ -574,7 +574,9 @@ namespace AFGTouchUI
             string actualExtension = Path.GetExtension(eventApp.VectorName[1]);
             bool bPassFile = false;
 
-            if (actualExtension == ".set")
+            // Save always writes a setup, whatever the typed extension: as a waveform the name
+            // would go to the import panel, which copies a file that does not exist.
+            if (actualExtension == ".set" || eventApp.VectorName[0] == "Save")
             {
                 if (eventApp.VectorName[0] == "Open")
                 {
@@ -610,10 +612,12 @@ namespace AFGTouchUI
                         ResetParameterSplitButton();
                     }
                 }
-                else
+                else if (m_flagOpenFile)
                 {
-                    // An accepted file is stored under the arbitrary-file slot chosen by
-                    // eArbFileType. Any other type leaves bPassFile false.
+                    // A file accepted for the arbitrary choice that opened the explorer is stored
+                    // under the slot chosen by eArbFileType; one browsed from the import panel
+                    // only joins the library.
+                    m_flagOpenFile = false;
                     if (eArbFileType == MelleVex.FILE_TYPE_E.ARB_CARRIER)
                     {
                         m_strFileArbitraryShape = eventApp.VectorName[1];
