@@ -407,6 +407,9 @@ namespace AFGTouchUI
                     {
                         GetCarrierLeadingEdgeRange();                   // Due to the frequency range in pulse mode we should set range of Trailing Edge and Leading Edge, and update the limit of Duty Cycle
                         GetCarrierTrailingEdgeRange();
+                        // The width range of the new period clamps the old width and raises the
+                        // duty-cycle handler; with the flag set it keeps the stored duty cycle.
+                        m_flagLabelChanging = true;
                         GetCarrierDutyCycleRange();
                         if (Pstandard.L_20.AlternateFormat == true)     // Verifies if the user has selected the pulse width format
                         {
@@ -416,6 +419,7 @@ namespace AFGTouchUI
                             var dPeriod = (1 / (objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Frequency));
                             Pstandard.TBD_20.Value = (dPeriod * Math.Round((objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.DutyCycle / 100), 3));
                         }
+                        m_flagLabelChanging = false;
                     }
                     else if (m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_SINE)
                     {
