@@ -485,7 +485,9 @@ namespace AFGTouchUI
                 // alongside it.
                 if (clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == RETURN_CODE_E.RETURN_OK)
                 {
-                    objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Amplitude = dOutAmplitudeValue;
+                    // A noise carrier's first field is its noise level, not the amplitude.
+                    if (m_eShape != WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
+                        objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Amplitude = dOutAmplitudeValue;
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Offset = dOutOffsetValue;
                     // The amplitude and noise-level ranges depend on the offset, so they are
                     // refreshed after a successful set.
