@@ -74,6 +74,9 @@ namespace AFGTouchUI
                             // the model is updated.
                             GetModulationSweepFallTimeRange();
                             GetModulationFrequencyRange();
+                            // The instrument takes the sweep period (rise + hold + return) only as
+                            // the modulation frequency, which the hold handler sends and stores.
+                            Modulation_TBD_01_ValueChangedEventHandler(null, null);
                             return;
                         }
                     case MelleVex.MODULATION_TYPE_E.MODULATION_BURST:
@@ -324,6 +327,7 @@ namespace AFGTouchUI
                             // ranges are refreshed after the model is updated.
                             GetModulationFrequencyRange();
                             GetModulationSweepRiseTimeRange();
+                            Modulation_TBD_01_ValueChangedEventHandler(null, null);
                             break;
                         }
                     case MelleVex.MODULATION_TYPE_E.MODULATION_PWM:
