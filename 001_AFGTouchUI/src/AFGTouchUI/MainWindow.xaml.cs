@@ -747,8 +747,10 @@ namespace AFGTouchUI
                         PKeyboard.PreviewValue = dValue;
                         PKeyboard.PreviewInterval = m_ucTxtDouble.Interval;
 
-                        PKeyboard.m_dDefaultValue = UtilsShare.Format_Conversion(m_ucTxtDouble.DefaultValue, PKeyboard.Format);
-                        PKeyboard.MaxValue = UtilsShare.Format_Conversion(m_ucTxtDouble.Range.Maximum, PKeyboard.Format);
+                        // The default and the maximum go as they are: that format is the value's own
+                        // ("S0" for 0), which would make a 3.3 maximum 3.
+                        PKeyboard.m_dDefaultValue = m_ucTxtDouble.DefaultValue;
+                        PKeyboard.MaxValue = m_ucTxtDouble.Range.Maximum;
                         PKeyboard.MinValue = UtilsShare.Format_Conversion(m_ucTxtDouble.Range.Minimum, PKeyboard.Format);
                         PKeyboard.Interval = m_ucTxtDouble.Interval;
                         // The coarse step is ten times the fine interval. For example, an interval
