@@ -100,8 +100,8 @@ namespace AFGTouchUI
         {
             if (m_fInitialized && !m_bIsLoading)
             {
-                // The threshold call takes no channel argument, yet the value is stored only on
-                // the current channel's trigger model below.
+                // The threshold call takes no channel argument, so the value is stored on every
+                // channel's trigger model below, as the marker level is.
                 RETURN_CODE_E rce = clsHWInterface.SetTriggerInputThreshold(PopUpTrigger.TBD_01.Value);
                 // Only RETURN_NOT_OK is treated as a failure here; any other non-OK code falls
                 // through and the threshold is still stored in the model.
@@ -122,7 +122,10 @@ namespace AFGTouchUI
                     #endregion
                 }
 
-                objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelTrigger.TriggerThreshold = PopUpTrigger.TBD_01.Value;
+                for (int CHIndex = 0; CHIndex < m_ui16NumbChannels; CHIndex++)
+                {
+                    objFGDevice.ListFGChannel[CHIndex].FGChannelTrigger.TriggerThreshold = PopUpTrigger.TBD_01.Value;
+                }
             }
         }
 
