@@ -735,10 +735,15 @@ namespace AFGTouchUI
         }
 
         /// <summary>
-        /// The run button shows Stop on red while the output runs, Play on green otherwise.
+        /// The run button shows Stop on red while the output runs, Play on green otherwise; the
+        /// channels' delay fields are locked while it runs.
         /// </summary>
         private void SetButtonRun()
         {
+            for (int i = 0; i < m_ui16NumbChannels; i++)
+            {
+                SettingsPanel.m_aCHSettings[i].DisableControls(m_bIsRunning);
+            }
             if (m_bIsRunning)
             {
                 CmdB.btnRun.LoadImageButton = "GrayIcons\\Stop_100.png";
