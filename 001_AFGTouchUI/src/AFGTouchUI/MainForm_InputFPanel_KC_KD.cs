@@ -722,6 +722,8 @@ namespace AFGTouchUI
 
                 if (e.KeyValue == (int)Forms.Keys.Right || e.KeyValue == (int)Forms.Keys.Left)
                 {
+                    // A knob turn (Ctrl+Left/Right) ends the Ctrl step like any other key.
+                    m_iStateMachineButtonDownFrontPanel = 0;
                     // Left/Right are swallowed only while the popup keyboard and explorer are
                     // hidden and the current value field still has its cover. In that state arrows
                     // must not move the caret or change focus. Swallowing also clears any pending
