@@ -407,6 +407,7 @@ namespace AFGTouchUI
 
             L_11.IsEnabled = true;
             TBD_11.IsEnabled = true;
+            TBD_11.NameLabelAssociated = "L_11";
 
             L_01.Content = "Frequency[Hz]";//frequency
             TBD_00.strActualUnitMeasure = "V";   //amplitude[v]
