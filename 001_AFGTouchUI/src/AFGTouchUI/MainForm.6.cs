@@ -817,9 +817,12 @@ namespace AFGTouchUI
                 string[] astrValueCarrier =
                 {
                     dictWaveformShapeLabels[objCarrier.Shape],
-                    FormatValue(objCarrier.Amplitude, "V"),
+                    // A noise carrier's amplitude is its noise level; in sweep the carrier runs
+                    // from the start frequency and the modulation frequency is 1 / sweep period,
+                    // as SendChannelToInstrument sends them.
+                    FormatValue((objCarrier.Shape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE) ? galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevelAsCarrier) : objCarrier.Amplitude, "V"),
                     FormatValue(objCarrier.Offset, "V"),
-                    FormatValue(objCarrier.Frequency, "Hz"),
+                    FormatValue((objChannel.GenerationMode == GENERATION_MODE_E.SWEEP) ? objCarrier.StartSweepFrequency : objCarrier.Frequency, "Hz"),
                     FormatValue(objCarrier.Phase, "deg"),
                     FormatValue(objCarrier.DutyCycle, "%"),
                     FormatValue(objCarrier.Symmetry * 100, "%")
@@ -829,7 +832,7 @@ namespace AFGTouchUI
                     dictGenerationModeLabels[objChannel.GenerationMode],
                     dictModulationTypeLabels[objModulation.ModulationType].Replace(" by ", ""),
                     dictModulationWaveformShapeLabels[objModulation.ModulationShape],
-                    FormatValue(objModulation.ModulationFrequency, "Hz")
+                    FormatValue((objModulation.ModulationType == MODULATION_TYPE_E.MODULATION_SWEEP) ? 1 / objModulation.SweepPeriod : objModulation.ModulationFrequency, "Hz")
                 };
                 string[] astrValueOther =
                 {
