@@ -93,6 +93,7 @@ namespace AFGTouchUI
             }
 
             LoadChannels(false);
+            SetLegend();
 
             // During start-up Window_Loaded draws the graphs itself once the layout is known.
             if (m_bFinishLoaded)
