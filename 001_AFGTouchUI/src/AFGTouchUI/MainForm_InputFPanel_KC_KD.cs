@@ -655,6 +655,7 @@ namespace AFGTouchUI
                         {
                             ChangeStyleChannel((int)m_eChannel, Brushes.Red, 3, "ImagesChannels\\IconChannelsCH" + ((int)m_eChannel + 1).ToString() + "_Disabled.png", Brushes.Red, "OFF");
                         }
+                        SetLegend();
                         m_iStateMachineButtonUpFrontPanel = 0;
                         return;
                     }
