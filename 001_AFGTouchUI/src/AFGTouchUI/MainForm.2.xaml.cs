@@ -422,6 +422,8 @@ namespace AFGTouchUI
                             SetPanelSelectionButtons("CarrierPanel", "CarrierWaveform", m_iWizard_SBStandardWaveform_RowPreviousSelected.ToString() + m_iWizard_SBStandardWaveform_ColumnPreviousSelected.ToString());
                             SetTemporaryVisualForWizard(eMode);
                         }
+                        // btnWizard hid the burst cycles label; drawing the channel shows it again.
+                        LoadGraph(false);
 
                         break;
                     }
