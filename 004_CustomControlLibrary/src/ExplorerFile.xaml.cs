@@ -802,8 +802,8 @@ namespace CustomControlLibrary
         /// <summary>
         /// Finds the item for a relative path below tviPassed, one segment per level: "Data\Run1"
         /// looks for Data, then for Run1 inside it. A child matches when its header without the
-        /// directory marker contains the segment, and the first match wins. Returns null when no
-        /// child matches or the level holds only the placeholder.
+        /// directory marker equals the segment. A trailing backslash ends the path: "Data\" is
+        /// Data itself. Returns null when no child matches or the level holds only the placeholder.
         /// </summary>
         private TreeViewItem SearchItem(TreeViewItem tviPassed, string strPath)
         {
@@ -820,10 +820,10 @@ namespace CustomControlLibrary
                 {
                     if (tvi != null)
                     {
-                        if (tvi.Header.ToString().Replace(m_strIdDirectory, "").Contains(drive))
+                        if (tvi.Header.ToString().Replace(m_strIdDirectory, "").Equals(drive))
                         {
                             int iIndex = strPath.IndexOf(@"\");
-                            if (iIndex > 0)
+                            if (iIndex > 0 && iIndex < strPath.Length - 1)
                             {
                                 string str = strPath.Substring(iIndex + 1);
                                 tviTarget = SearchItem(tvi, str);
