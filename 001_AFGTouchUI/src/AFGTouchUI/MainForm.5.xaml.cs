@@ -23,12 +23,11 @@ namespace AFGTouchUI
                         string strText;
                         using (var reader = new System.IO.StreamReader(strFileName))
                             strText = reader.ReadToEnd();
-                        var astrLine = new[] { "\r\n" };
-                        // The split is on "\r\n" only, and RemoveEmptyEntries drops blank lines,
-                        // including a trailing line break. A file that uses bare "\n" endings
-                        // becomes one long entry, which then fails to parse as a single number. A
-                        // line holding only spaces is not empty, so it is kept and reported as a
-                        // parse error.
+                        var astrLine = new[] { "\r\n", "\n", "\r" };
+                        // The split takes "\r\n", "\n" and "\r" endings, as the import panel's
+                        // reader does, and RemoveEmptyEntries drops blank lines, including a
+                        // trailing line break. A line holding only spaces is not empty, so it is
+                        // kept and reported as a parse error.
                         string[] strLines = strText.Split(astrLine, System.StringSplitOptions.RemoveEmptyEntries);
                         // Split never returns null. An empty file, or one holding only line
                         // breaks, gives length 0 and lands in the "not sufficient" message below.
