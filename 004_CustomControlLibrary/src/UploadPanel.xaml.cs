@@ -661,17 +661,20 @@ namespace CustomControlLibrary
 
                     //Scan file lines
                     int iLine = 0;
-                    // One value per line: X is the line number and Y the value. A line that does
-                    // not parse, or any line after the first iMaxSample, makes the whole file
-                    // unreadable and null is returned. A file of exactly iMaxSample lines is
-                    // accepted. An empty file returns a GraphLabel with no points and with max and
-                    // min left at the infinities.
+                    // One value per line: X is the line number and Y the value. Blank lines are
+                    // skipped, as the upload's parse drops them. A line that does not parse, or
+                    // any value after the first iMaxSample, makes the whole file unreadable and
+                    // null is returned. A file of exactly iMaxSample values is accepted. An empty
+                    // file returns a GraphLabel with no points and with max and min left at the
+                    // infinities.
                     while (!ReadFromFile.EndOfStream)
                     {
+                        string strNewPoint = ReadFromFile.ReadLine();
+                        if (strNewPoint == "")
+                            continue;
                         //Continue loading values
                         if (iLine < iMaxSample)
                         {
-                            string strNewPoint = ReadFromFile.ReadLine();
 
                             //Parsing of decimal separators
                             if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
