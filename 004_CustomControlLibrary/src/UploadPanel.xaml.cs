@@ -38,7 +38,7 @@ namespace CustomControlLibrary
         #endregion
 
         /// <summary>
-        /// Accepted extensions, with the dot, matched case-sensitively by AddElement.
+        /// Accepted extensions, with the dot, matched by AddElement against the lowercased extension.
         /// </summary>
         private string[] strVectFormat = { ".set",".csv",".txt"};
         /// <summary>
@@ -516,9 +516,9 @@ namespace CustomControlLibrary
                     bool bFormatOk=false;
                     foreach (string item in strVectFormat)
                     {
-                        // The extension is compared exactly, dot and case included, so "wave.CSV"
-                        // is rejected and false is returned.
-                        if (item.Equals(strFormat))
+                        // The extension is compared lowercased, as the explorer's filter does, so
+                        // "wave.CSV" is accepted.
+                        if (item.Equals(strFormat.ToLower()))
                             bFormatOk=true;
                     }
                     if (bFormatOk)

@@ -571,7 +571,7 @@ namespace AFGTouchUI
 
           if (eventApp.VectorName[1] != "")
           {
-            string actualExtension = Path.GetExtension(eventApp.VectorName[1]);
+            string actualExtension = Path.GetExtension(eventApp.VectorName[1]).ToLower();
             bool bPassFile = false;
 
             // Save always writes a setup, whatever the typed extension: as a waveform the name
