@@ -38,7 +38,7 @@ namespace CustomControlLibrary
         #endregion
 
         /// <summary>
-        /// Accepted extensions, with the dot, matched case-sensitively by AddElement.
+        /// Accepted extensions, with the dot, matched by AddElement against the lowercased extension.
         /// </summary>
         private string[] strVectFormat = { ".set",".csv",".txt"};
         /// <summary>
@@ -516,9 +516,9 @@ namespace CustomControlLibrary
                     bool bFormatOk=false;
                     foreach (string item in strVectFormat)
                     {
-                        // The extension is compared exactly, dot and case included, so "wave.CSV"
-                        // is rejected and false is returned.
-                        if (item.Equals(strFormat))
+                        // The extension is compared lowercased, as the explorer's filter does, so
+                        // "wave.CSV" is accepted.
+                        if (item.Equals(strFormat.ToLower()))
                             bFormatOk=true;
                     }
                     if (bFormatOk)
@@ -661,17 +661,20 @@ namespace CustomControlLibrary
 
                     //Scan file lines
                     int iLine = 0;
-                    // One value per line: X is the line number and Y the value. A line that does
-                    // not parse, or any line after the first iMaxSample, makes the whole file
-                    // unreadable and null is returned. A file of exactly iMaxSample lines is
-                    // accepted. An empty file returns a GraphLabel with no points and with max and
-                    // min left at the infinities.
+                    // One value per line: X is the line number and Y the value. Blank lines are
+                    // skipped, as the upload's parse drops them. A line that does not parse, or
+                    // any value after the first iMaxSample, makes the whole file unreadable and
+                    // null is returned. A file of exactly iMaxSample values is accepted. An empty
+                    // file returns a GraphLabel with no points and with max and min left at the
+                    // infinities.
                     while (!ReadFromFile.EndOfStream)
                     {
+                        string strNewPoint = ReadFromFile.ReadLine();
+                        if (strNewPoint == "")
+                            continue;
                         //Continue loading values
                         if (iLine < iMaxSample)
                         {
-                            string strNewPoint = ReadFromFile.ReadLine();
 
                             //Parsing of decimal separators
                             if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
