@@ -1095,6 +1095,8 @@ namespace CustomControlLibrary
                 }
             }
 
+            // As after InsertString, the limit test and the knob start from what the text shows.
+            m_dTimeValue = m_dValue;
         }
 
         private void ResetSelectionIndex()
@@ -1175,8 +1177,8 @@ namespace CustomControlLibrary
             CommonFunctions.UtilsShare.Format_Conversion(m_dTimeValue, m_strReturnFormatChanged);
 
             // The MIN and MAX buttons also switch the limits: while a button is disabled, its
-            // limit is not applied. The test uses m_dTimeValue, which InsertString, the timers and
-            // the m_dValue setter keep in step with the text.
+            // limit is not applied. The test uses m_dTimeValue, which InsertString, Backspace, the
+            // timers and the m_dValue setter keep in step with the text.
             if (m_bttn_SetMin.IsEnabled)
             {
                 if (m_dTimeValue <= m_dMinValue)
