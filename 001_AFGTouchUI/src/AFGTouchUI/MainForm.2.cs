@@ -302,9 +302,11 @@ namespace AFGTouchUI
                                                   objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputHighLimit,
                                                   objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputLowLimit,
                                                   out dOutAmplitudeValue, out dOutOffsetValue);
-                // Only the amplitude is sent here. The clamped offset is recorded in the model and
-                // written back to the control.
-                if (clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == RETURN_CODE_E.RETURN_OK)
+                // The amplitude is sent here. In high/low format a level moves the offset too, so
+                // the offset is sent with it; otherwise the clamped offset is recorded in the model
+                // and written back to the control, whose handler sends it.
+                if (clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == RETURN_CODE_E.RETURN_OK &&
+                    (!Pstandard.L_00.AlternateFormat || clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == RETURN_CODE_E.RETURN_OK))
                 {
                     ChannelSettings.GetCarrierNoiseLevelRange();
                     objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Amplitude = dOutAmplitudeValue;
@@ -477,13 +479,20 @@ namespace AFGTouchUI
                     }
                 }
 
-                galvaVia.CheckAmplitudeLimit(dAmplitudeValue, dOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
+                // A DC level has no amplitude: the level alone is limited, and the hidden
+                // amplitude stays as it was.
+                galvaVia.CheckAmplitudeLimit(m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL ? 0 : dAmplitudeValue, dOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                               objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputHighLimit,
                                               objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputLowLimit,
                                               out var dOutAmplitudeValue, out var dOutOffsetValue);
+                if (m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL)
+                    dOutAmplitudeValue = dAmplitudeValue;
                 // Here the offset goes to the instrument, and the clamped amplitude is recorded
-                // alongside it.
-                if (clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == RETURN_CODE_E.RETURN_OK)
+                // alongside it. In high/low format a level moves the amplitude too, so it is sent
+                // as well, except on a noise carrier, whose first field is its noise level.
+                if (clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == RETURN_CODE_E.RETURN_OK &&
+                    (!Pstandard.L_00.AlternateFormat || m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE ||
+                     clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == RETURN_CODE_E.RETURN_OK))
                 {
                     // A noise carrier's first field is its noise level, not the amplitude.
                     if (m_eShape != WAVEFORM_SHAPE_E.WAVEFORM_NOISE)

@@ -605,9 +605,10 @@ namespace AFGTouchUI
         {
             // Switches the units of a parameter label, such as high/low level or amplitude/offset,
             // Hz or period, and % or time. The fields are refilled from the channel's carrier
-            // values. It is skipped for shape 0 and once the label has already been changed, and
-            // in that case the "already changed" flags are reset for the next click.
-            if (this.m_bLabelAlreadyChanged == false && (int)this.m_eShape != 0)
+            // values. It is skipped for shape 0 (DC level) and noise, which have no high/low
+            // format, and once the label has already been changed, and in that case the "already
+            // changed" flags are reset for the next click.
+            if (this.m_bLabelAlreadyChanged == false && (int)this.m_eShape != 0 && this.m_eShape != WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
             {
                 if (sender is MyLabelChanging)
                 {
@@ -649,8 +650,8 @@ namespace AFGTouchUI
                             }
                         }
                     }
-                    else if (tmpLabel.Name == "L_20")
-                    {//% or ns options
+                    else if (tmpLabel.Name == "L_20" && this.m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_PULSE)
+                    {//% or ns options, offered for a pulse only, as the label toggle is
                         // tmp holds the previous value but is not used afterwards.
                         double tmp = this.Pstandard.TBD_20.Value;
                         this.GetCarrierDutyCycleRange();

@@ -366,7 +366,12 @@ namespace AFGTouchUI
                         // If necessary, change the control limits and increment values
                         GetCarrierAmplitudeRange();
 
-                        Pstandard.TBD_00.Value = dAmplitude;
+                        // In high/low format the fields hold levels: the amplitude goes to the
+                        // model, and UpdateOffset, which runs next, refills both fields from it.
+                        if (Pstandard.L_00.AlternateFormat)
+                            objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Amplitude = dAmplitude;
+                        else
+                            Pstandard.TBD_00.Value = dAmplitude;
                     }
                     else
                     {
@@ -399,7 +404,22 @@ namespace AFGTouchUI
                     // If necessary, change the control limits and increment values
                     GetCarrierOffsetRange();
 
-                    Pstandard.TBD_10.Value = dOffset;
+                    if (Pstandard.L_00.AlternateFormat && m_eShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
+                    {
+                        // The read-back pair is stored and shown as levels; with the flag set the
+                        // handlers take the pair from the model, as after a label tap.
+                        clsFGChannelCarrier objCarrier = objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier;
+                        objCarrier.Offset = dOffset;
+                        galvaVia.AmplitudeToHighLowLevel(m_eShape, objCarrier.Amplitude, dOffset, objCarrier.Vocm, out double dHighLevel, out double dLowLevel);
+                        m_flagLabelChanging = true;
+                        Pstandard.TBD_00.Value = dHighLevel;
+                        Pstandard.TBD_10.Value = dLowLevel;
+                        m_flagLabelChanging = false;
+                    }
+                    else
+                    {
+                        Pstandard.TBD_10.Value = dOffset;
+                    }
                 }
                 else
                 {

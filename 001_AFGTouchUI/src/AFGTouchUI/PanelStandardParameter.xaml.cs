@@ -1426,8 +1426,10 @@ namespace AFGTouchUI
         }
         public void ChangeLabelFormatAmplitude()
         {
-            // DC level shows only an offset, so the high/low format is never offered for it.
-            if (m_eCarrierShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL)
+            // DC level shows only an offset, and noise a noise level, so the high/low format is
+            // never offered for them.
+            if (m_eCarrierShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL &&
+                m_eCarrierShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
             {
                 if (!L_00.AlternateFormat)
                 {
