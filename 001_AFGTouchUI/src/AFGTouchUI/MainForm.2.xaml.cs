@@ -422,8 +422,10 @@ namespace AFGTouchUI
                             SetPanelSelectionButtons("CarrierPanel", "CarrierWaveform", m_iWizard_SBStandardWaveform_RowPreviousSelected.ToString() + m_iWizard_SBStandardWaveform_ColumnPreviousSelected.ToString());
                             SetTemporaryVisualForWizard(eMode);
                         }
-                        // btnWizard hid the burst cycles label; drawing the channel shows it again.
-                        LoadGraph(false);
+                        // The panels are built again for the channel's own modulation, which the
+                        // restored run mode replaced with AM; the redraw also shows the burst cycles
+                        // label that btnWizard hid.
+                        SetControlPanels(true, false);
 
                         break;
                     }

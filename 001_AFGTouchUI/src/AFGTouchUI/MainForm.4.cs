@@ -58,6 +58,7 @@ namespace AFGTouchUI
                         {
                             this.m_eGenerationMode = GENERATION_MODE_E.CONTINUOUS;
                             Pstandard.RunMode = this.m_eGenerationMode;
+                            UpdateLabelTab(this.m_eGenerationMode);
 
                             Pmodulation.SBStandardWaveform.SetPrimaryImageByCode(0, 0);
                             this.m_eModulationType = MODULATION_TYPE_E.MODULATION_NONE;

@@ -446,11 +446,6 @@ namespace AFGTouchUI
                     break;
                 ////////////// BURST ///////////
                 case MelleVex.MODULATION_TYPE_E.MODULATION_BURST:
-                    ////////////////////////////////////////////////////
-                    ////////////////// VISIBILITY CYCLES BURST /////////
-                    ////////////////////////////////////////////////////
-                    Visibility cyclesForBurstVisibility = Visibility.Hidden;
-
                     IList<double> CarrierGated = new double[uiSamples];
                     uint BurstPeriodSample = uiSamples;
                     
@@ -459,7 +454,6 @@ namespace AFGTouchUI
                         //////////// one cycle ////////
                         case BURST_TYPE_E.ONE_CYCLE:
                             uiCycles = 1;
-                            cyclesForBurstVisibility = Visibility.Hidden;
                             break;
                         //////////// n - cycles ///////
                         case BURST_TYPE_E.N_CYCLES:
@@ -478,8 +472,6 @@ namespace AFGTouchUI
                             // 11410 samples, so the rest of the buffer shows the idle gap after
                             // the burst.
                             BurstPeriodSample = uiSamples / 100 * 70;
-                            LCyclesBurst.Content = (objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelModulation.BurstCount + " - Cycles").ToUpper();
-                            cyclesForBurstVisibility = Visibility.Visible;
                             break;
 
                         //////////// inf cycles ///////
@@ -487,8 +479,6 @@ namespace AFGTouchUI
                             // An infinite burst is drawn as 20 cycles over the whole buffer, since
                             // the preview cannot show an unbounded count.
                             uiCycles = 20;
-                            LCyclesBurst.Content = ("∞ - Cycles").ToUpper();
-                            cyclesForBurstVisibility = Visibility.Visible;
                             break;
                         //////////// gated ////////////
                         case BURST_TYPE_E.GATED:
@@ -502,8 +492,6 @@ namespace AFGTouchUI
                             ////////////// CARRIER ///////////
                             CalculateCarrier(fgChannel, CarrierGated, dCarrierOffsetOfSample, dCarrierFrequency, uiCycles, dOffset, 0, BurstPeriodSample, dDutyCycles,
                                    dLeadingEdge, dTrailingEdge, dSymmetry, 0, dPulseDelay, dNoiseAmplitudeAsCarrier);
-
-                            cyclesForBurstVisibility = Visibility.Hidden;
                             break;
                     }
 
@@ -527,10 +515,6 @@ namespace AFGTouchUI
                         CalculateCarrier(fgChannel, Wave, dCarrierOffsetOfSample, dCarrierFrequency, uiCycles, dOffset, dPhase, BurstPeriodSample, dDutyCycles,
                              dLeadingEdge, dTrailingEdge, dSymmetry, 0, dPulseDelay, dNoiseAmplitudeAsCarrier);
                     }
-
-
-                    if (iCh == (int)m_eChannel)
-                        LCyclesBurst.Visibility = cyclesForBurstVisibility;
 
                     break;
 
@@ -924,6 +908,9 @@ namespace AFGTouchUI
             objGraph.LabelMinValueFontWeight = FontWeights.Bold;
             objGraph.LabelValueRangeVisibility = Visibility.Visible;
             objGraph.ViewMidLine = true;
+
+            if (iCh == (int)m_eChannel)
+                SetLabelCyclesBurst();
 
             return objGraph;
         }

@@ -401,6 +401,7 @@ namespace AFGTouchUI
             // The tab knows the burst by the mode of its selector cell; the other burst modes
             // would leave the previous channel's tab text.
             UpdateLabelTab((m_eModulationType == MODULATION_TYPE_E.MODULATION_BURST) ? GENERATION_MODE_E.BURST_TRIGGERED : m_eGenerationMode);
+            SetLabelCyclesBurst();
 
             CHANNEL_E eChannel = (CHANNEL_E)iChannel;
             clsFGChannelTrigger objTrigger = objChannel.FGChannelTrigger;
@@ -1053,32 +1054,53 @@ namespace AFGTouchUI
 
             for (int iPage = 0; iPage < m_ui16NumbChannels; iPage++)
             {
-                Grid gridPage = new Grid();
-                for (int iCh = 0; iCh < m_ui16NumbChannels; iCh++)
-                {
-                    gridPage.Children.Add(InitPointOfGraph(objFGDevice.ListFGChannel[iCh], iCh));
-                }
-                m_aGridAllInOne[iPage] = gridPage;
-                SetAllInOneRange(gridPage, iPage);
+                m_aGridAllInOne[iPage] = new Grid();
             }
+            AllInOneGraphsSingleWaveLoad();
 
             SlideGraph.LoadElement = m_aGridAllInOne;
         }
 
         /// <summary>
-        /// Only the current channel changed: its layer is drawn again in every page.
+        /// The current channel changed: every layer of every page is drawn again, since
+        /// SetAllInOneRange gave the other layers the old common range in place of their own.
         /// </summary>
         private void AllInOneGraphsSingleWaveLoad()
         {
-            int iCh = (int)m_eChannel;
-
             for (int iPage = 0; iPage < m_ui16NumbChannels; iPage++)
             {
                 Grid gridPage = (Grid)m_aGridAllInOne[iPage];
-                gridPage.Children.RemoveAt(iCh);
-                gridPage.Children.Insert(iCh, InitPointOfGraph(objFGDevice.ListFGChannel[iCh], iCh));
+                gridPage.Children.Clear();
+                for (int iCh = 0; iCh < m_ui16NumbChannels; iCh++)
+                {
+                    gridPage.Children.Add(InitPointOfGraph(objFGDevice.ListFGChannel[iCh], iCh));
+                }
                 SetAllInOneRange(gridPage, iPage);
             }
+        }
+
+        /// <summary>
+        /// The burst cycles label shows the current channel's count while that channel runs an
+        /// N-cycle or infinite burst, and is hidden otherwise.
+        /// </summary>
+        private void SetLabelCyclesBurst()
+        {
+            Visibility cyclesForBurstVisibility = Visibility.Hidden;
+            if (objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelModulation.ModulationType == MODULATION_TYPE_E.MODULATION_BURST)
+            {
+                switch (objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelModulation.BurstType)
+                {
+                    case BURST_TYPE_E.N_CYCLES:
+                        LCyclesBurst.Content = (objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelModulation.BurstCount + " - Cycles").ToUpper();
+                        cyclesForBurstVisibility = Visibility.Visible;
+                        break;
+                    case BURST_TYPE_E.INF_CYCLES:
+                        LCyclesBurst.Content = ("∞ - Cycles").ToUpper();
+                        cyclesForBurstVisibility = Visibility.Visible;
+                        break;
+                }
+            }
+            LCyclesBurst.Visibility = cyclesForBurstVisibility;
         }
 
         private void SetAllInOneRange(Grid gridPage, int iPage)

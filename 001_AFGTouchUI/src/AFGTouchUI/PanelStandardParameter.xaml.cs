@@ -484,6 +484,9 @@ namespace AFGTouchUI
             {
                 L_01.Content = "Start Freq.[Hz]";
                 L_11.Content = "Stop Freq.[Hz]";
+                // The start frequency is a frequency whatever format L_01 last had, for the range,
+                // the value shown and the value sent.
+                L_01.AlternateFormat = false;
 
                 TBD_00.strActualUnitMeasure = "V";
                 TBD_10.strActualUnitMeasure = "V";
