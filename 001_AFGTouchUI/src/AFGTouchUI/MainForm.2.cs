@@ -488,11 +488,10 @@ namespace AFGTouchUI
                 if (m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL)
                     dOutAmplitudeValue = dAmplitudeValue;
                 // Here the offset goes to the instrument, and the clamped amplitude is recorded
-                // alongside it. In high/low format a level moves the amplitude too, so it is sent
-                // as well, except on a noise carrier, whose first field is its noise level.
+                // alongside it. In high/low format (never on a noise carrier) a level moves the
+                // amplitude too, so it is sent as well.
                 if (clsHWInterface.SetCarrierOffset(m_eChannel, dOutOffsetValue) == RETURN_CODE_E.RETURN_OK &&
-                    (!Pstandard.L_00.AlternateFormat || m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE ||
-                     clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == RETURN_CODE_E.RETURN_OK))
+                    (!Pstandard.L_00.AlternateFormat || clsHWInterface.SetCarrierAmplitude(m_eChannel, dOutAmplitudeValue) == RETURN_CODE_E.RETURN_OK))
                 {
                     // A noise carrier's first field is its noise level, not the amplitude.
                     if (m_eShape != WAVEFORM_SHAPE_E.WAVEFORM_NOISE)

@@ -404,7 +404,7 @@ namespace AFGTouchUI
                     // If necessary, change the control limits and increment values
                     GetCarrierOffsetRange();
 
-                    if (Pstandard.L_00.AlternateFormat && m_eShape != MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
+                    if (Pstandard.L_00.AlternateFormat)
                     {
                         // The read-back pair is stored and shown as levels; with the flag set the
                         // handlers take the pair from the model, as after a label tap.

@@ -430,7 +430,13 @@ namespace AFGTouchUI
                 SBRunMode.SetPrimaryImageByCode(0, 0);
 
             // The choice between amplitude/offset and high/low level survives reloads, so changing
-            // waveform keeps the format the user chose.
+            // waveform keeps the format the user chose. DC level and noise have no high/low
+            // format, so they clear it: their fields are always a level and an offset.
+            if (carrierShape == MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL || carrierShape == MelleVex.WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
+            {
+                L_00.AlternateFormat = false;
+                L_10.AlternateFormat = false;
+            }
             if (!L_00.AlternateFormat)
             {
                 switch (carrierShape)
