@@ -406,15 +406,10 @@ namespace AFGTouchUI
 
                     if (Pstandard.L_00.AlternateFormat)
                     {
-                        // The read-back pair is stored and shown as levels; with the flag set the
-                        // handlers take the pair from the model, as after a label tap.
-                        clsFGChannelCarrier objCarrier = objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier;
-                        objCarrier.Offset = dOffset;
-                        galvaVia.AmplitudeToHighLowLevel(m_eShape, objCarrier.Amplitude, dOffset, objCarrier.Vocm, out double dHighLevel, out double dLowLevel);
-                        m_flagLabelChanging = true;
-                        Pstandard.TBD_00.Value = dHighLevel;
-                        Pstandard.TBD_10.Value = dLowLevel;
-                        m_flagLabelChanging = false;
+                        // The read-back pair is stored, and the label tap's refill shows it as
+                        // levels (the handlers take the pair from the model meanwhile).
+                        objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Offset = dOffset;
+                        LabelMouseButtonUp(Pstandard.L_00, null);
                     }
                     else
                     {
