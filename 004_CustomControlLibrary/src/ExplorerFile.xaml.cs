@@ -1326,13 +1326,16 @@ namespace CustomControlLibrary
 
         /// <summary>
         /// The target is the shown folder path plus the typed name: "C:\Data" and "run.set" give
-        /// "C:\Data\run.set". An existing file is replaced only when the dialog returns true and
-        /// its OK button was pressed; otherwise no event is raised.
+        /// "C:\Data\run.set"; a name whose extension is not .set (in any case) gets it, so "run"
+        /// gives "C:\Data\run.set" too. An existing file is replaced only when the dialog returns
+        /// true and its OK button was pressed; otherwise no event is raised.
         /// </summary>
         private void BtnSave_Pressed()
         {
             ResetVisibilityPath();
             m_strActualPathFile = txtNameFolder.Text + @"\" + TxtFileName.Text;
+            if (Path.GetExtension(m_strActualPathFile).ToLower() != ".set")
+                m_strActualPathFile += ".set";
             if (File.Exists(m_strActualPathFile))
             {
                 msgBoxWPF = new MessageBoxWnd();

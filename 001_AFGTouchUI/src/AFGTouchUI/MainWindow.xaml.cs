@@ -575,8 +575,8 @@ namespace AFGTouchUI
             bool bPassFile = false;
 
             // Save always writes a setup, whatever the typed extension: as a waveform the name
-            // would go to the import panel, which copies a file that does not exist. A name
-            // without the .set extension gets it, so Load Setup lists the file.
+            // would go to the import panel, which copies a file that does not exist. The explorer
+            // has already given a name without the .set extension its extension.
             if (actualExtension == ".set" || eventApp.VectorName[0] == "Save")
             {
                 if (eventApp.VectorName[0] == "Open")
@@ -595,7 +595,7 @@ namespace AFGTouchUI
                   // margin, undoing the shift made when the keyboard opened.
                   ExplorerF.VerticalAlignment = VerticalAlignment.Bottom;
                   ExplorerF.Margin = new Thickness(0);
-                  SaveSettings(actualExtension == ".set" ? eventApp.VectorName[1] : eventApp.VectorName[1] + ".set");
+                  SaveSettings(eventApp.VectorName[1]);
                 }
             }
             else
