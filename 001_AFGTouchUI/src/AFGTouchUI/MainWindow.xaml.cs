@@ -574,10 +574,9 @@ namespace AFGTouchUI
             string actualExtension = Path.GetExtension(eventApp.VectorName[1]).ToLower();
             bool bPassFile = false;
 
-            // Save always writes a setup, whatever the typed extension: as a waveform the name
-            // would go to the import panel, which copies a file that does not exist. The explorer
-            // has already given a name without the .set extension its extension.
-            if (actualExtension == ".set" || eventApp.VectorName[0] == "Save")
+            // Save always arrives here: the explorer gives a name without the .set extension its
+            // extension.
+            if (actualExtension == ".set")
             {
                 if (eventApp.VectorName[0] == "Open")
                 {
