@@ -314,7 +314,10 @@ namespace AFGTouchUI
             {
                 // Only the new size is meaningful here; the previous size passed is the same
                 // value, so handlers should not compare old and new.
-                SizeChangedInfo sizeChangedInfo = new SizeChangedInfo(this, new System.Windows.Size(width, width), true, true);
+                System.Windows.Size buttonSize = new System.Windows.Size(width, width);
+                UIElement sizeElement = new UIElement();
+                sizeElement.RenderSize = buttonSize;
+                SizeChangedInfo sizeChangedInfo = new SizeChangedInfo(sizeElement, buttonSize, true, true);
                 DimensionInfo(this, sizeChangedInfo);
             }
 
