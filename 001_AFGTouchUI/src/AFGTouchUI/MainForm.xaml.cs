@@ -584,8 +584,8 @@ namespace AFGTouchUI
         {
             if (m_fInitialized && !m_bIsLoading)
             {
-                // The result starts as not OK, so an arbitrary shape with no file name, and the
-                // external shape, both take the error path below.
+                // The result starts as not OK, so an arbitrary shape with no file name takes the
+                // error path below.
                 RETURN_CODE_E eRes = RETURN_CODE_E.RETURN_NOT_OK;
 
                 switch (m_eModulationShape)
@@ -608,6 +608,7 @@ namespace AFGTouchUI
                         break;
                     case MODULATION_WAVEFORM_SHAPE_E.MODULATION_WAVEFORM_EXTERNAL:
                         {
+                            eRes = clsHWInterface.SetModulationShape(m_eChannel, m_eModulationShape);
                             break;
                         }
                 }
