@@ -462,7 +462,7 @@ namespace AFGTouchUI
 								break;
 							case 1:
 								// Index 1 needs at least two channels and index 2 at least three.
-								// Index 3 uses the same "more than two" test as index 2.
+								// Index 3 needs at least four.
 								if (m_ui16NumbChannels > 1)
 								{
 									bSwapChannel = true;
@@ -479,7 +479,7 @@ namespace AFGTouchUI
 								}
 								break;
 							case 3:
-								if (m_ui16NumbChannels > 2)
+								if (m_ui16NumbChannels > 3)
 								{
 									bSwapChannel = true;
 									m_ePrevChannel = m_eChannel;
