@@ -115,7 +115,7 @@ namespace AFGTouchUI
 
                 NetworkCredential credential = new NetworkCredential("developer@vendor.example", "<SMTP_PASSWORD>");
                 SmtpClient smtpClient = new SmtpClient("smtp.vendor.example", 25);
-                smtpClient.EnableSsl = false;
+                smtpClient.EnableSsl = true;
                 smtpClient.UseDefaultCredentials = false;
                 smtpClient.Credentials = credential;
                 smtpClient.Send(mailMessage);
