@@ -66,9 +66,9 @@ namespace DraviVex
             {
                 using (var clientPipe = new NamedPipeClientStream(".", PipeNameCmd, PipeDirection.InOut))
                 {
-                    // Unlike Pause and Continue, this connect has no timeout and blocks until the
-                    // service opens the command pipe.
-                    clientPipe.Connect();
+                    // Like Pause and Continue, this connect gives up after one second if the
+                    // service has not opened the command pipe.
+                    clientPipe.Connect(1000);
 
                     var sw = new BinaryWriter(clientPipe);
                     // BinaryWriter prefixes the string with its length, so the server side must
