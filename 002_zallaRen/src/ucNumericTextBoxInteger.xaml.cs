@@ -93,6 +93,8 @@ namespace zallaRen
 
         private void m_numericTextBoxInteger_ValueChanged(object sender, ValueChangedEventArgs<int> e)
         {
+            this.Value = this.m_numericTextBoxInteger.Value;
+
             if (ValueChanged != null)
             {
                 ValueChanged(this);
@@ -107,7 +109,7 @@ namespace zallaRen
 
                 // Only values inside Range, bounds included, reach the inner box. Any other value
                 // stays on this property while the inner box keeps its previous one.
-                if (numericTextBoxInteger.Value >= numericTextBoxInteger.Range.Minimum && numericTextBoxInteger.Value <= numericTextBoxInteger.Range.Maximum)
+                if (numericTextBoxInteger.Range != null && numericTextBoxInteger.Value >= numericTextBoxInteger.Range.Minimum && numericTextBoxInteger.Value <= numericTextBoxInteger.Range.Maximum)
                 {
                     numericTextBoxInteger.m_numericTextBoxInteger.Value = numericTextBoxInteger.Value;
                 }
@@ -134,6 +136,11 @@ namespace zallaRen
             {
                 ucNumericTextBoxInteger numericTextBoxInteger = (ucNumericTextBoxInteger)doObject;
 
+                if (numericTextBoxInteger.Range == null)
+                {
+                    return;
+                }
+
                 // Verify range has physical meaning
                 if (numericTextBoxInteger.Range.Minimum < numericTextBoxInteger.Range.Maximum)
                 {
@@ -152,6 +159,8 @@ namespace zallaRen
                     {
                         numericTextBoxInteger.Value = numericTextBoxInteger.Range.Minimum;
                     }
+
+                    numericTextBoxInteger.m_numericTextBoxInteger.Value = numericTextBoxInteger.Value;
                 }
                 else
                 {
@@ -160,12 +169,12 @@ namespace zallaRen
                         // A single-point range locks the box to that value. The inner range is
                         // widened by one on each side, so Minimum = Maximum = 5 gives 4..6.
                         numericTextBoxInteger.m_numericTextBoxInteger.IsEnabled = false;
+                        numericTextBoxInteger.m_numericTextBoxInteger.Range = new Range<int>(numericTextBoxInteger.Range.Minimum - 1, numericTextBoxInteger.Range.Maximum + 1);
 
                         if (numericTextBoxInteger.Value != numericTextBoxInteger.Range.Maximum)
                         {
                             numericTextBoxInteger.Value = numericTextBoxInteger.Range.Maximum;
                         }
-                        numericTextBoxInteger.m_numericTextBoxInteger.Range = new Range<int>(numericTextBoxInteger.Range.Minimum - 1, numericTextBoxInteger.Range.Maximum + 1);
                     }
                     else
                     {
