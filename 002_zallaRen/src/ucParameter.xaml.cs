@@ -171,7 +171,7 @@ namespace zallaRen
         #region Обработчик смены Range
         private static void cbRangePropertyChanged(DependencyObject doObject, DependencyPropertyChangedEventArgs dpceArgs)
         {
-            if (doObject is ucParameter)
+            if (doObject is ucParameter && (doObject as ucParameter).Range != null)
             {
                 ucParameter usiThis = (doObject as ucParameter);
                 // Every branch ends in the RedrawSlider call, so the tick labels always follow the
@@ -247,7 +247,7 @@ namespace zallaRen
         {
             // A width of 0 or less, as before layout, draws nothing and leaves the old ticks in
             // place.
-            if (dWidth> 0)
+            if (dWidth> 0 && Range != null)
             {
 
                      // Every redraw rebuilds all the ticks from scratch, so the old lines and
