@@ -193,6 +193,10 @@ namespace zallaRen
             if (doObject is ucParameter2)
             {
                 ucParameter2 usiThis = (doObject as ucParameter2);
+                if (usiThis.Range == null)
+                {
+                    return;
+                }
                 // NaN bounds fail both comparisons and only disable the slider.
                 if (usiThis.Range.Minimum < usiThis.Range.Maximum)
                 {
