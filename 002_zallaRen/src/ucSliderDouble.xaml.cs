@@ -167,6 +167,10 @@ namespace zallaRen
             if (doObject is ucSliderDouble)
             {
                 ucSliderDouble usiThis = (doObject as ucSliderDouble);
+                if (usiThis.Range == null)
+                {
+                    return;
+                }
                 // Order of the branches: a proper interval, then a single point, and otherwise an
                 // inverted range. A NaN bound fails both comparisons and lands in the last branch.
                 if (usiThis.Range.Minimum < usiThis.Range.Maximum)
