@@ -28,7 +28,7 @@ namespace CommonFunctions
             long lAttenuationMultiplyer = (long)Search_Multiply_Unit(dGranularity);
 
             long lRemainder = 0;
-            lRemainder = (long)Format_Conversion(string.Format(NationalInstruments.EngineeringFormatInfo.Default, "{0:S0}", fValue * lAttenuationMultiplyer));
+            lRemainder = (long)Math.Round((double)fValue * lAttenuationMultiplyer);
             // The count is raised by one so that the downward walk below starts one above the
             // scaled value. A value already on the grid then comes back unchanged.
             lRemainder++;
@@ -50,7 +50,9 @@ namespace CommonFunctions
             }
             else if (lDivisor != 1)
             {
-                fValue = (float)lRemainder / (float)lAttenuationMultiplyer;
+                // The scaled value was one unit below this multiple, so the grid point below it is
+                // one step lower.
+                fValue = (float)(lRemainder - lDivisor) / (float)lAttenuationMultiplyer;
             }
             else if (lDivisor == 1)
             {
