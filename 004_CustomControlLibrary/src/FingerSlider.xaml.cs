@@ -250,7 +250,11 @@ namespace CustomControlLibrary
                 }
 
                 // The previous ObjectIndex is kept and must still be inside the new count.
-                ChangeIndex();
+                // Before layout the circular containers do not exist yet; SizeChanged builds them.
+                if (m_iElement < m_constiElementSliderCircular || m_vectorContainer[0] != null)
+                {
+                    ChangeIndex();
+                }
 
             }
         }
@@ -592,8 +596,11 @@ namespace CustomControlLibrary
             else if (m_iElement > m_constiElementSliderCircular - 1)
             {
                 // The first circular layout is [last, 0, 1], matching index 0 at an offset of one
-                // page width.
-                StackPanelPages.Children.Add(m_vectorContainer[m_iElement - 1]);
+                // page width. Before layout no container exists yet, and SizeChanged adds them.
+                if (m_vectorContainer[m_iElement - 1] != null)
+                {
+                    StackPanelPages.Children.Add(m_vectorContainer[m_iElement - 1]);
+                }
                 for (iCounter = 0; iCounter < m_constiElementSliderCircular - 1; iCounter++)
                 {
                     if (m_vectorContainer[iCounter] != null)
@@ -939,7 +946,7 @@ namespace CustomControlLibrary
                 {
                     iObject = m_iElement - 1;
                 }
-                else if (iObject < 0)
+                if (iObject < 0)
                 {
                     iObject = 0;
                 }
@@ -956,7 +963,7 @@ namespace CustomControlLibrary
             m_bStartOffset = true;
             m_bEventReleased = true;
 
-            if (m_vectorPoints[iObject] != null)
+            if (iObject < m_vectorPoints.Length && m_vectorPoints[iObject] != null)
             {
                 m_vectorPoints[iObject].Opacity = 1;
             }
@@ -1069,6 +1076,16 @@ namespace CustomControlLibrary
             // A collapsed control or an unmeasured row keeps the current sizes.
             if (UCFingerSlider.Visibility != System.Windows.Visibility.Collapsed && m_dSetObjectWidth != 0 && dHeightRow != 0)
             {
+                // Content loaded before layout is built here, once the row has a height.
+                if (m_bInitObject == true && m_iElement > 0 && m_vectorContainer[0] == null)
+                {
+                    InitializeSettingsElement();
+                    AssignPointsEvent();
+                    CreateContainerElement();
+                    CreateStackPanelObject();
+                    CreateStackPanelPoints();
+                }
+
                 for (int iCounter = 0; iCounter < m_iElement; iCounter++)
                 {
                     if (m_vectorGraphics[iCounter] != null && m_vectorContainer[iCounter] != null && dHeightRow >= (m_dMarginVertical * 2) && m_dSetObjectWidth >= (m_dMarginHorizontal * 2))
@@ -1083,7 +1100,7 @@ namespace CustomControlLibrary
                 }
                 // Stabilisco se si mette il primo elemento 
                 // oppure lascio il primo di base.
-                if (m_vectorGraphics[0] != null && m_vectorContainer[0] != null && dHeightRow >= (m_dMarginVertical * 2))
+                if (m_iElement > 0 && m_vectorGraphics[0] != null && m_vectorContainer[0] != null && dHeightRow >= (m_dMarginVertical * 2))
                 {
                     if (m_iElement >= m_constiElementSliderCircular)
                     {
