@@ -283,7 +283,7 @@ namespace CustomControlLibrary
 
                 // A mouse release selects even after a scroll; only the stylus path filters out
                 // pans.
-                ElementSelected(m_strNameElementList[(int)gridSelectedItem.Tag]);
+                ElementSelected(null != m_strNameElementList ? m_strNameElementList[(int)gridSelectedItem.Tag] : ((TextBox)gridSelectedItem.Children[0]).Text);
             }
             m_iScroll = 0;
             m_dVerticalChange = 0;
@@ -300,7 +300,7 @@ namespace CustomControlLibrary
             {
                 Grid gridSelectedItem = sender as Grid;
 
-                ElementSelected(m_strNameElementList[(int)gridSelectedItem.Tag]);
+                ElementSelected(null != m_strNameElementList ? m_strNameElementList[(int)gridSelectedItem.Tag] : ((TextBox)gridSelectedItem.Children[0]).Text);
             }
             m_iScroll = 0;
             m_dVerticalChange = 0;
