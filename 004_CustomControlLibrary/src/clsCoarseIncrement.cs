@@ -39,7 +39,7 @@ namespace CustomControlLibrary
                     // Past 7.5 the value wraps to 1 in the next decade: 7.5 gives 10, 3 gives 5.
                     dFactor += 1;
                     //überlauf
-                    if (dFactor == 4)
+                    if (dFactor >= 4)
                     {
                         dMantissa = 1;
                         dExponent += 1;
@@ -131,7 +131,7 @@ namespace CustomControlLibrary
                     // Past -7.5 the value wraps to -1 in the next decade: -7.5 gives -10.
                     dFactor -= 1;
                     //überlauf
-                    if (dFactor == -4)
+                    if (dFactor <= -4)
                     {
                         dMantissa = -1;
                         dExponent += 1;
