@@ -1736,6 +1736,11 @@ namespace CustomControlLibrary
             this.ResetScrollParameter();
             this.UpDownArr(sender, e);
 
+            if (m_dispatcherTimerUpDownArrow.IsEnabled)
+            {
+                M_dispatcherTimerUpDownArrow_Tick(null, EventArgs.Empty);
+            }
+
             AssignValue();
         }
 
