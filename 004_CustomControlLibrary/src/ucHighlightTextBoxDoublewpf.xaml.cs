@@ -1620,7 +1620,7 @@ namespace CustomControlLibrary
                             int istart = m_objTextBox.SelectionStart - 1; // cursor to the second to the last digit at the right side of the decimal separator
                             if (istart < 0)
                             {
-                                istart = 0;
+                                istart = m_objTextBox.SelectionStart + 1;
                             }
                             m_objTextBox.SelectionStart = istart;
                         }
