@@ -520,7 +520,7 @@ namespace GraphLibrary
             // TROVO GLI OFFSET
             double xSx = Poly.Margin.Left;
 
-            double nValue = Poly.RowDownSpace.ActualHeight;
+            double nValue = (m_dMaxPolyHorizontalDraw * (PuntoIniziale - OriginalTrace[0].X)) / (OriginalTrace[OriginalTrace.Count - 1].X - OriginalTrace[0].X);
 
             // m_dMaxPointsVerticalGrid is the canvas height minus m_dOffsetMargin, so this is half
             // the margin. Example: a margin of 20 gives 10.
@@ -570,9 +570,9 @@ namespace GraphLibrary
 
                     oldValue = nValue;
 
-                    // The pixel offset of the next tick is measured from the first rounded tick.
+                    // The pixel offset of the next tick is measured from the start of the trace.
                     // Example: span 1.0, width 600, step 0.05 gives 30 px per step.
-                    nValue = (m_dMaxPolyHorizontalDraw * (PuntoSalto - PuntoIniziale)) / (OriginalTrace[OriginalTrace.Count - 1].X - OriginalTrace[0].X);
+                    nValue = (m_dMaxPolyHorizontalDraw * (PuntoSalto - OriginalTrace[0].X)) / (OriginalTrace[OriginalTrace.Count - 1].X - OriginalTrace[0].X);
 
                     // oldValue now holds half of the last pixel gap. The loop bound adds it, so
                     // ticks are accepted up to half a gap past the grid width.
@@ -593,22 +593,22 @@ namespace GraphLibrary
                     Passo = Passo / 2;
                 }
 
-                // Y ticks start at the rounded maximum and then step downward, matching screen Y
-                // growing down.
-                PuntoSalto = FindPointApprox(m_dMaxRealY, Passo);
+                // Y ticks start at the largest step multiple not above the maximum and then step
+                // downward, matching screen Y growing down.
+                PuntoSalto = Math.Floor(m_dMaxRealY / Passo) * Passo;
 
                 double nOldPunto = PuntoSalto;
 
                 // TROVO GLI OFFSET
                 double yUp = Poly.Margin.Top + Poly.RowUpSpace.ActualHeight;
 
-                nValue = 0;
+                nValue = (m_dMaxPolyVerticalDraw * (m_dMaxRealY - PuntoSalto)) / (m_dMaxRealY - m_dMinRealY);
 
                 oldValue = nValue;
 
                 xOffset += Poly.RowUpSpace.ActualHeight;
 
-                while ((int)nValue <= m_dMaxPointsVerticalGrid - yUp)
+                while (Passo > 0 && (int)nValue <= m_dMaxPointsVerticalGrid - yUp)
                 {
                     GridLine = new Line();
 
@@ -639,9 +639,9 @@ namespace GraphLibrary
 
                     oldValue = nValue;
 
-                    // This gives the pixel distance below the first tick, scaled by the real Y
+                    // This gives the pixel distance below the maximum, scaled by the real Y
                     // range over the drawn height.
-                    nValue = (m_dMaxPolyVerticalDraw * (PuntoSalto - nOldPunto)) / (m_dMaxRealY - m_dMinRealY);
+                    nValue = (m_dMaxPolyVerticalDraw * (m_dMaxRealY - nOldPunto)) / (m_dMaxRealY - m_dMinRealY);
 
                     oldValue = (nValue - oldValue) / 2;
 
