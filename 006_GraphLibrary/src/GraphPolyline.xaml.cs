@@ -221,6 +221,7 @@ namespace GraphLibrary
                 else
                 {
                     GridValueRange.Visibility = System.Windows.Visibility.Visible;
+                    GridValueRange.Width = double.NaN;
                 }
             }
         }
