@@ -49,7 +49,7 @@ namespace GraphLibrary
             get { return m_OriginalTraceValue; }
             // The old list is emptied, so a list obtained earlier from the getter is cleared too;
             // the new value is copied.
-            set { m_OriginalTraceValue.Clear(); m_OriginalTraceValue = new List<Point>(value); } }
+            set { List<Point> copy = new List<Point>(value); m_OriginalTraceValue.Clear(); m_OriginalTraceValue = copy; } }
         public GraphZoom()
         {
             InitializeComponent();
@@ -85,11 +85,13 @@ namespace GraphLibrary
             // and labels stay on screen.
             if (CollectionPointsDrawPoly != null && RealValueTrace != null)
             {
+                PointCollection drawCopy = new PointCollection(CollectionPointsDrawPoly);
+                PointCollection realCopy = new PointCollection(RealValueTrace);
                 m_ReducedDrawPoints.Clear();
                 m_ReducedRealPoints.Clear();
                 
-                m_ReducedDrawPoints = new PointCollection(CollectionPointsDrawPoly);
-                m_ReducedRealPoints = new PointCollection(RealValueTrace);
+                m_ReducedDrawPoints = drawCopy;
+                m_ReducedRealPoints = realCopy;
                
                 Griglia.AzzeraGrid();
                 Griglia.UpdateDati(m_MaxHPointsPoly, m_MaxVPointsPoly);
