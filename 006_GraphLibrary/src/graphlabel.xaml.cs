@@ -557,7 +557,9 @@ namespace GraphLibrary {
         /// call InitializeTrace() or wait for load or resize.
         /// </summary>
         public void InitializeTrace(System.Collections.Generic.List<System.Windows.Point> OriginalTrace) {
-            m_OriginalTraceValue.Clear();
+            if (!ReferenceEquals(m_OriginalTraceValue, OriginalTrace)) {
+                m_OriginalTraceValue.Clear();
+            }
             m_OriginalTraceValue = new System.Collections.Generic.List<System.Windows.Point>(OriginalTrace);
             Zoom.OriginalTrace = OriginalTrace;
         }
