@@ -92,6 +92,8 @@ namespace zallaRen
 
         private void m_numericTextBoxDouble_ValueChanged(object sender, ValueChangedEventArgs<double> e)
         {
+            this.Value = this.m_numericTextBoxDouble.Value;
+
             if (ValueChanged != null)
             {
                 ValueChanged(this);
@@ -106,7 +108,7 @@ namespace zallaRen
 
                 // Only values inside Range, bounds included, reach the inner box. Any other value
                 // stays on this property while the inner box keeps its previous one.
-                if (numericTextBoxDouble.Value >= numericTextBoxDouble.Range.Minimum && numericTextBoxDouble.Value <= numericTextBoxDouble.Range.Maximum)
+                if (numericTextBoxDouble.Range != null && numericTextBoxDouble.Value >= numericTextBoxDouble.Range.Minimum && numericTextBoxDouble.Value <= numericTextBoxDouble.Range.Maximum)
                 {
                     numericTextBoxDouble.m_numericTextBoxDouble.Value = numericTextBoxDouble.Value;
                 }
@@ -133,6 +135,11 @@ namespace zallaRen
             {
                 ucNumericTextBoxDouble numericTextBoxDouble = (ucNumericTextBoxDouble)doObject;
 
+                if (numericTextBoxDouble.Range == null)
+                {
+                    return;
+                }
+
                 // Verify range has physical meaning
                 if (numericTextBoxDouble.Range.Minimum < numericTextBoxDouble.Range.Maximum)
                 {
@@ -151,6 +158,8 @@ namespace zallaRen
                     {
                         numericTextBoxDouble.Value = numericTextBoxDouble.Range.Minimum;
                     }
+
+                    numericTextBoxDouble.m_numericTextBoxDouble.Value = numericTextBoxDouble.Value;
                 }
                 else
                 {
@@ -159,12 +168,12 @@ namespace zallaRen
                         // A single-point range locks the box to that value. The inner range is
                         // widened by one on each side, so Minimum = Maximum = 5 gives 4..6.
                         numericTextBoxDouble.m_numericTextBoxDouble.IsEnabled = false;
+                        numericTextBoxDouble.m_numericTextBoxDouble.Range = new Range<double>(numericTextBoxDouble.Range.Minimum - 1.0, numericTextBoxDouble.Range.Maximum + 1.0);
 
                         if (numericTextBoxDouble.Value != numericTextBoxDouble.Range.Maximum)
                         {
                             numericTextBoxDouble.Value = numericTextBoxDouble.Range.Maximum;
                         }
-                        numericTextBoxDouble.m_numericTextBoxDouble.Range = new Range<double>(numericTextBoxDouble.Range.Minimum - 1.0, numericTextBoxDouble.Range.Maximum + 1.0);
                     }
                     else
                     {
