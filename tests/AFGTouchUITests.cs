@@ -151,8 +151,8 @@ public class AFGTouchUITests
 	{
 		double dAmp, dOff, dHighBack, dLowBack;
 
-		galvaVia.HighLowLevelToAmplitude(eShape, dHigh, dLow, 0.0, out dAmp, out dOff);
-		galvaVia.AmplitudeToHighLowLevel(eShape, dAmp, dOff, 0.0, out dHighBack, out dLowBack);
+		clsUtility.HighLowLevelToAmplitude(eShape, dHigh, dLow, 0.0, out dAmp, out dOff);
+		clsUtility.AmplitudeToHighLowLevel(eShape, dAmp, dOff, 0.0, out dHighBack, out dLowBack);
 
 		Assert.Equal(dAmplitude, dAmp);
 		Assert.Equal(dOffset, dOff);
@@ -166,11 +166,11 @@ public class AFGTouchUITests
 	[Fact]
 	public void ChannelSettings_VoltsToInstrumentFractionsAndBack()
 	{
-		Assert.Equal(0.0, galvaVia.VoltageToPercentageConversion(-1.0, 2.0));
-		Assert.Equal(0.75, galvaVia.VoltageToPercentageConversion(0.5, 2.0));
-		Assert.Equal(0.5, galvaVia.PercentageToVoltageConversion(0.75, 2.0));
-		Assert.Equal(0.25, galvaVia.NoiseLevelVoltageToPercentage(0.25));
-		Assert.Equal(1.0, galvaVia.NoiseLevelPercentageToVoltage(1.0));
+		Assert.Equal(0.0, clsUtility.VoltageToPercentageConversion(-1.0, 2.0));
+		Assert.Equal(0.75, clsUtility.VoltageToPercentageConversion(0.5, 2.0));
+		Assert.Equal(0.5, clsUtility.PercentageToVoltageConversion(0.75, 2.0));
+		Assert.Equal(0.25, clsUtility.NoiseLevelVoltageToPercentage(0.25));
+		Assert.Equal(1.0, clsUtility.NoiseLevelPercentageToVoltage(1.0));
 	}
 
 	// Trace log: once started, each record (such as an exception caught in the service hand-over)
@@ -210,7 +210,7 @@ public class AFGTouchUITests
 	{
 		Assert.Equal(RETURN_CODE_E.RETURN_NOT_OK, clsHWInterface.SetCarrierFrequency(CHANNEL_E.CHANNEL_B, 1e12));
 
-		string strError = galvaVia.GetErrorDescription();
+		string strError = clsUtility.GetErrorDescription();
 
 		Assert.Contains("AT ERROR CODE: " + (uint)ERROR_CODE_E.CHECK_ERROR, strError);
 		Assert.Contains("SUB ERROR CODE: 2", strError);
@@ -231,11 +231,11 @@ public class AFGTouchUITests
 		{
 			Assert.True(SpinWait.SpinUntil(() => objService.Status == ServiceControllerStatus.Running, 10000));
 
-			await Task.Run(() => galvaVia.PauseSCPIService(true)).WaitAsync(TimeSpan.FromSeconds(10));
+			await Task.Run(() => clsUtility.PauseSCPIService(true)).WaitAsync(TimeSpan.FromSeconds(10));
 			Assert.Equal(RETURN_CODE_E.RETURN_OK, clsHWInterface.FunctionGeneratorRun());
 			Assert.True(SpinWait.SpinUntil(() => objService.Status == ServiceControllerStatus.Paused, 5000));
 
-			await Task.Run(() => galvaVia.PauseSCPIService(false)).WaitAsync(TimeSpan.FromSeconds(10));
+			await Task.Run(() => clsUtility.PauseSCPIService(false)).WaitAsync(TimeSpan.FromSeconds(10));
 			Assert.Equal(RETURN_CODE_E.RETURN_NOT_OK, clsHWInterface.FunctionGeneratorRun());
 			Assert.True(SpinWait.SpinUntil(() => objService.Status == ServiceControllerStatus.Running, 5000));
 

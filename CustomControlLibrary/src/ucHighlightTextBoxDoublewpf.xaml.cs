@@ -283,7 +283,7 @@ namespace CustomControlLibrary
             // Reads the ActualWidth of a ListBoxChrome inside the numeric control.
             // m_dLimitButtonLocation keeps its previous value when none is found or the width is
             // not a double.
-            if (galvaVia.GetValue(m_numericTextBoxDouble, typeof(ListBoxChrome), "ActualWidth", out objLimitHorizontalPosition) == true)
+            if (UtilsVisualTree.GetValue(m_numericTextBoxDouble, typeof(ListBoxChrome), "ActualWidth", out objLimitHorizontalPosition) == true)
             {
                 if (objLimitHorizontalPosition is double)
                 {
@@ -441,7 +441,7 @@ namespace CustomControlLibrary
             GetLimitButtonLocation();
 
             object objHeight;
-            if (galvaVia.GetObject(m_numericTextBoxDouble, typeof(TextBox), out objHeight) == true)
+            if (UtilsVisualTree.GetObject(m_numericTextBoxDouble, typeof(TextBox), out objHeight) == true)
             {
                 if (objHeight is TextBox)
                 {

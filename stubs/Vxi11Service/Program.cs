@@ -1,5 +1,5 @@
 // Stand-in for the instrument's remote-control (SCPI over VXI-11) service, which the program
-// pauses while it owns the instrument (galvaVia.PauseSCPIService). It serves the two local named
+// pauses while it owns the instrument (clsUtility.PauseSCPIService). It serves the two local named
 // pipes DraviVex.NamedPipeServiceCommands uses: on "AwgGsVxi11ServiceCmd" it reads one
 // length-prefixed string per connection (<PAUSE>, <CONTINUE>, <STOP>) and acts on it; on
 // "AwgGsVxi11ServiceStatus" it writes its state (<SERVICE_RUNNING>, <SERVICE_PAUSED>, ...) to each

@@ -305,8 +305,8 @@ namespace AFGTouchUI
             // Limits arrive as percentages and are converted to volts over a span of 2.0; the step
             // is scaled by the same span, e.g. 0.01 becomes 0.02 V.
             double dRange = 2.0;
-            dLowVolt = galvaVia.PercentageToVoltageConversion(dLow, dRange);
-            dHighVolt = galvaVia.PercentageToVoltageConversion(dHigh, dRange);
+            dLowVolt = clsUtility.PercentageToVoltageConversion(dLow, dRange);
+            dHighVolt = clsUtility.PercentageToVoltageConversion(dHigh, dRange);
             dIncrementVolt = dRange * dIncrement;
             // The high limit is kept at or above -1 V, so its range never starts below the low
             // limit's default.
@@ -330,8 +330,8 @@ namespace AFGTouchUI
 
             clsHWInterface.GetCarrierOutputLowLimitRange(m_eChannel, out dLow, out dHigh, out dIncrement);
             double dRange = 2.0;
-            dLowVolt = galvaVia.PercentageToVoltageConversion(dLow, dRange);
-            dHighVolt = galvaVia.PercentageToVoltageConversion(dHigh, dRange);
+            dLowVolt = clsUtility.PercentageToVoltageConversion(dLow, dRange);
+            dHighVolt = clsUtility.PercentageToVoltageConversion(dHigh, dRange);
             dIncrementVolt = dRange * dIncrement;
             // The low limit mirrors the high limit: its top is capped at +1 V and its default is
             // -1 V.
@@ -354,11 +354,11 @@ namespace AFGTouchUI
             double dIncrementVolt = 0.0;
 
             clsHWInterface.GetCarrierNoiseLevelRange(m_eChannel, out dLow, out dHigh, out dIncrement);
-            dLowVolt = galvaVia.NoiseLevelPercentageToVoltage(dLow);
-            dHighVolt = galvaVia.NoiseLevelPercentageToVoltage(dHigh);
+            dLowVolt = clsUtility.NoiseLevelPercentageToVoltage(dLow);
+            dHighVolt = clsUtility.NoiseLevelPercentageToVoltage(dHigh);
             // The step uses the same conversion as the bounds, so it is only proportional if that
             // conversion is linear through zero.
-            dIncrementVolt = galvaVia.NoiseLevelPercentageToVoltage(dIncrement);
+            dIncrementVolt = clsUtility.NoiseLevelPercentageToVoltage(dIncrement);
             TBD_40.Range = new Range<Double>(dLowVolt, dHighVolt);
             TBD_40.Interval = dIncrementVolt;
             TBD_40.DefaultValue = 0.0;
@@ -378,7 +378,7 @@ namespace AFGTouchUI
 
                 // Copies the new label text into ContentLabelAssociated of the editor in the same
                 // panel whose NameLabelAssociated equals this label's name.
-                CommonFunctions.galvaVia.SetValueByNameControl(sLabel.Parent,
+                CommonFunctions.UtilsVisualTree.SetValueByNameControl(sLabel.Parent,
                                              typeof(ucHighlightTextBoxDoubleWPF),
                                              "ContentLabelAssociated",
                                              "NameLabelAssociated",

@@ -177,7 +177,7 @@ namespace AFGTouchUI
                 CustomControlLibrary.MyLabelChanging Label = sender as CustomControlLibrary.MyLabelChanging;
                 // Passes the new caption and the label's name to the entry field in the same
                 // StackPanel, so the field knows which caption it belongs to.
-                CommonFunctions.galvaVia.SetValueByNameControl(Label.Parent, typeof(CustomControlLibrary.ucHighlightTextBoxDoubleWPF), "ContentLabelAssociated", "NameLabelAssociated", e.NewValue, Label.Name);
+                CommonFunctions.UtilsVisualTree.SetValueByNameControl(Label.Parent, typeof(CustomControlLibrary.ucHighlightTextBoxDoubleWPF), "ContentLabelAssociated", "NameLabelAssociated", e.NewValue, Label.Name);
             }
         }
 

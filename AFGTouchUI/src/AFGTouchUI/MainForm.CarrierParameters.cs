@@ -240,7 +240,7 @@ namespace AFGTouchUI
                     CarrierParameterChanged(this);
                     // The control holds a voltage, but the instrument and the model take a
                     // percentage. The converted value is what gets stored.
-                    dValue = galvaVia.NoiseLevelVoltageToPercentage(Pstandard.TBD_00.Value);
+                    dValue = clsUtility.NoiseLevelVoltageToPercentage(Pstandard.TBD_00.Value);
                     if (clsHWInterface.SetCarrierNoiseLevel(m_eChannel, dValue) == RETURN_CODE_E.RETURN_OK)
                     {
                         GetCarrierOffsetRange();
@@ -252,7 +252,7 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierNoiseLevel failed!" + galvaVia.GetErrorDescription(),
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierNoiseLevel failed!" + clsUtility.GetErrorDescription(),
                                                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         // The message box is modal, so the handler waits until the operator closes
                         // it. The result is ignored.
@@ -290,7 +290,7 @@ namespace AFGTouchUI
                     {
                         // In high/low format the two controls hold levels, not amplitude and
                         // offset. The conversion depends on the shape and on the channel's Vocm.
-                        galvaVia.HighLowLevelToAmplitude(m_eShape, Pstandard.TBD_00.Value, Pstandard.TBD_10.Value,
+                        clsUtility.HighLowLevelToAmplitude(m_eShape, Pstandard.TBD_00.Value, Pstandard.TBD_10.Value,
                                                    objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                                    out dAmplitudeValue, out dOffsetValue);
                     }
@@ -298,7 +298,7 @@ namespace AFGTouchUI
                 // Clamps the amplitude and offset pair so the output stays within the channel's
                 // high and low output limits. Either output value may differ from what was
                 // entered.
-                galvaVia.CheckAmplitudeLimit(dAmplitudeValue, dOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
+                clsUtility.CheckAmplitudeLimit(dAmplitudeValue, dOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                                   objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputHighLimit,
                                                   objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputLowLimit,
                                                   out dOutAmplitudeValue, out dOutOffsetValue);
@@ -324,7 +324,7 @@ namespace AFGTouchUI
                     }
                     else
                     {
-                        galvaVia.AmplitudeToHighLowLevel(m_eShape, dOutAmplitudeValue, dOutOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
+                        clsUtility.AmplitudeToHighLowLevel(m_eShape, dOutAmplitudeValue, dOutOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                                            out dOutHighLevel, out dOutLowLevel);
                         Pstandard.TBD_00.Value = dOutHighLevel;
                         Pstandard.TBD_10.Value = dOutLowLevel;
@@ -342,7 +342,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierAmplitude failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierAmplitude failed!" + clsUtility.GetErrorDescription(),
                                                         MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
@@ -387,7 +387,7 @@ namespace AFGTouchUI
                 {
                     // The control may show a period instead of a frequency. The value is converted
                     // so the instrument always receives a frequency.
-                    dValue = galvaVia.GetFrequencyValue(Pstandard.L_01.AlternateFormat, Pstandard.TBD_01.Value);
+                    dValue = clsUtility.GetFrequencyValue(Pstandard.L_01.AlternateFormat, Pstandard.TBD_01.Value);
                 }
                 if (clsHWInterface.SetCarrierFrequency(m_eChannel, dValue) == RETURN_CODE_E.RETURN_OK)
                 {
@@ -434,7 +434,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierFrequency failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierFrequency failed!" + clsUtility.GetErrorDescription(),
                                                         MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
@@ -473,7 +473,7 @@ namespace AFGTouchUI
                     }
                     else
                     {
-                        galvaVia.HighLowLevelToAmplitude(m_eShape, Pstandard.TBD_00.Value, Pstandard.TBD_10.Value,
+                        clsUtility.HighLowLevelToAmplitude(m_eShape, Pstandard.TBD_00.Value, Pstandard.TBD_10.Value,
                                                        objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                                        out dAmplitudeValue, out dOffsetValue);
                     }
@@ -481,7 +481,7 @@ namespace AFGTouchUI
 
                 // A DC level has no amplitude: the level alone is limited, and the hidden
                 // amplitude stays as it was.
-                galvaVia.CheckAmplitudeLimit(m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL ? 0 : dAmplitudeValue, dOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
+                clsUtility.CheckAmplitudeLimit(m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_DC_LEVEL ? 0 : dAmplitudeValue, dOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                               objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputHighLimit,
                                               objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.OutputLowLimit,
                                               out var dOutAmplitudeValue, out var dOutOffsetValue);
@@ -509,7 +509,7 @@ namespace AFGTouchUI
                     }
                     else
                     {
-                        galvaVia.AmplitudeToHighLowLevel(m_eShape, dOutAmplitudeValue, dOutOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
+                        clsUtility.AmplitudeToHighLowLevel(m_eShape, dOutAmplitudeValue, dOutOffsetValue, objFGDevice.ListFGChannel[(int)m_eChannel].FGChannelCarrier.Vocm,
                                                            out dOutHighLevel, out dOutLowLevel);
                         Pstandard.TBD_00.Value = dOutHighLevel;
                         Pstandard.TBD_10.Value = dOutLowLevel;
@@ -519,7 +519,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOffset failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOffset failed!" + clsUtility.GetErrorDescription(),
                                                         MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
@@ -550,7 +550,7 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStopFrequency failed!" + galvaVia.GetErrorDescription(),
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStopFrequency failed!" + clsUtility.GetErrorDescription(),
                                                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
@@ -584,7 +584,7 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierPhase failed!" + galvaVia.GetErrorDescription(),
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierPhase failed!" + clsUtility.GetErrorDescription(),
                                                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
@@ -649,7 +649,7 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierDutyCycle failed!" + galvaVia.GetErrorDescription(),
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierDutyCycle failed!" + clsUtility.GetErrorDescription(),
                                                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
@@ -666,7 +666,7 @@ namespace AFGTouchUI
                     {
                         msgBoxWPF = new MessageBoxWnd();
                         SetParameterMsgBox();
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierSymmetry failed!" + galvaVia.GetErrorDescription(),
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierSymmetry failed!" + clsUtility.GetErrorDescription(),
                                                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if ((bool)msgBoxWPF.ShowDialog()) { }
                     }
@@ -693,7 +693,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLeadingEdge failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLeadingEdge failed!" + clsUtility.GetErrorDescription(),
                                                         MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }
@@ -718,7 +718,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierTrailingEdge failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierTrailingEdge failed!" + clsUtility.GetErrorDescription(),
                                                         MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if ((bool)msgBoxWPF.ShowDialog()) { }
                 }

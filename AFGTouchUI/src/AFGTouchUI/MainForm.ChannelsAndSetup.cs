@@ -169,7 +169,7 @@ namespace AFGTouchUI
             {
                 msgBoxWPF = new MessageBoxWnd();
                 SetParameterMsgBox();
-                msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.DRIVER_ERROR, "Loading the device settings failed!" + galvaVia.GetErrorDescription(),
+                msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.DRIVER_ERROR, "Loading the device settings failed!" + clsUtility.GetErrorDescription(),
                                    MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                 msgBoxWPF.ShowDialog();
             }
@@ -192,7 +192,7 @@ namespace AFGTouchUI
                 // moved value in the model (the fields start at 0, below the load and gain ranges),
                 // so the model's values are read before the ranges are set.
                 double[] adValue = { objCarrier.InitialDelay, objCarrier.LoadImpedance, objCarrier.FullScaleCorrection, objCarrier.Vocm,
-                                     objCarrier.OutputHighLimit, galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel), objCarrier.OutputLowLimit };
+                                     objCarrier.OutputHighLimit, clsUtility.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel), objCarrier.OutputLowLimit };
                 ChannelSettings.GetCarrierZeroRange();
                 ChannelSettings.GetCarrierVocmRange();
                 ChannelSettings.GetCarrierInitialDelayRange();
@@ -264,8 +264,8 @@ namespace AFGTouchUI
 
             RETURN_CODE_E eRes = clsHWInterface.SetRunMode(eCh, eRunMode, u32Burst);
             eRes |= clsHWInterface.SetCarrierShape(eCh, eShape);
-            eRes |= clsHWInterface.SetCarrierOutputHighLimit(eCh, galvaVia.VoltageToPercentageConversion(objCarrier.OutputHighLimit, 2.0));
-            eRes |= clsHWInterface.SetCarrierOutputLowLimit(eCh, galvaVia.VoltageToPercentageConversion(objCarrier.OutputLowLimit, 2.0));
+            eRes |= clsHWInterface.SetCarrierOutputHighLimit(eCh, clsUtility.VoltageToPercentageConversion(objCarrier.OutputHighLimit, 2.0));
+            eRes |= clsHWInterface.SetCarrierOutputLowLimit(eCh, clsUtility.VoltageToPercentageConversion(objCarrier.OutputLowLimit, 2.0));
             eRes |= clsHWInterface.SetCarrierLoadImpedance(eCh, objCarrier.LoadImpedance);
             eRes |= clsHWInterface.SetCarrierVocm(eCh, objCarrier.Vocm);
             eRes |= clsHWInterface.SetCarrierAmplitude(eCh, objCarrier.Amplitude);
@@ -345,7 +345,7 @@ namespace AFGTouchUI
             {
                 msgBoxWPF = new MessageBoxWnd();
                 SetParameterMsgBox();
-                msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.DRIVER_ERROR, "Loading the settings of CH" + (iCh + 1).ToString() + " failed!" + galvaVia.GetErrorDescription(),
+                msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.DRIVER_ERROR, "Loading the settings of CH" + (iCh + 1).ToString() + " failed!" + clsUtility.GetErrorDescription(),
                                    MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                 msgBoxWPF.ShowDialog();
             }
@@ -509,13 +509,13 @@ namespace AFGTouchUI
             // Carrier values, in the format each label shows
             if (m_eShape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE)
             {
-                Pstandard.TBD_00.Value = galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevelAsCarrier);
+                Pstandard.TBD_00.Value = clsUtility.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevelAsCarrier);
                 Pstandard.TBD_10.Value = objCarrier.Offset;
             }
             else if (Pstandard.L_00.AlternateFormat)
             {
                 double dHighLevel = 0, dLowLevel = 0;
-                galvaVia.AmplitudeToHighLowLevel(m_eShape, objCarrier.Amplitude, objCarrier.Offset, objCarrier.Vocm, out dHighLevel, out dLowLevel);
+                clsUtility.AmplitudeToHighLowLevel(m_eShape, objCarrier.Amplitude, objCarrier.Offset, objCarrier.Vocm, out dHighLevel, out dLowLevel);
                 Pstandard.TBD_00.Value = dHighLevel;
                 Pstandard.TBD_10.Value = dLowLevel;
             }
@@ -687,7 +687,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.DRIVER_ERROR, "SetChannelDisabled failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.DRIVER_ERROR, "SetChannelDisabled failed!" + clsUtility.GetErrorDescription(),
                                        MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     msgBoxWPF.ShowDialog();
                 }
@@ -822,7 +822,7 @@ namespace AFGTouchUI
                     // A noise carrier's amplitude is its noise level; in sweep the carrier runs
                     // from the start frequency and the modulation frequency is 1 / sweep period,
                     // as SendChannelToInstrument sends them.
-                    FormatValue((objCarrier.Shape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE) ? galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevelAsCarrier) : objCarrier.Amplitude, "V"),
+                    FormatValue((objCarrier.Shape == WAVEFORM_SHAPE_E.WAVEFORM_NOISE) ? clsUtility.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevelAsCarrier) : objCarrier.Amplitude, "V"),
                     FormatValue(objCarrier.Offset, "V"),
                     FormatValue((objChannel.GenerationMode == GENERATION_MODE_E.SWEEP) ? objCarrier.StartSweepFrequency : objCarrier.Frequency, "Hz"),
                     FormatValue(objCarrier.Phase, "deg"),
@@ -840,7 +840,7 @@ namespace AFGTouchUI
                 {
                     objChannel.IsEnable ? "ON" : "OFF",
                     FormatValue(objCarrier.LoadImpedance, "Ω"),
-                    FormatValue(galvaVia.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel), "V"),
+                    FormatValue(clsUtility.NoiseLevelPercentageToVoltage(objCarrier.NoiseLevel), "V"),
                     FormatValue(objCarrier.OutputHighLimit, "V"),
                     FormatValue(objCarrier.OutputLowLimit, "V"),
                     objChannel.FGChannelTrigger.TriggerSource.ToString().Replace("TRIGGER_SOURCE_", "")
@@ -1408,7 +1408,7 @@ namespace AFGTouchUI
             m_dispTimerCmdB.Stop();
             if (ExplorerF.Visibility != Visibility.Visible)
             {
-                if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+                if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                     CmdB.Opacity = 1;
             }
         }

@@ -447,7 +447,7 @@ namespace AFGTouchUI
                         SetParameterMsgBox();
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRun fail!" + galvaVia.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRun fail!" + clsUtility.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
 
@@ -470,7 +470,7 @@ namespace AFGTouchUI
                         SetParameterMsgBox();
 
                         // Set the type of the message
-                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRun fail!" + galvaVia.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
+                        msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "FunctionGeneratorRun fail!" + clsUtility.GetErrorDescription(), MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.OK);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
 

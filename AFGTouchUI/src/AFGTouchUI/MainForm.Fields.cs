@@ -138,7 +138,7 @@ namespace AFGTouchUI
             clsAtTrace.Init();
 
             // The SCPI service lets go of the instrument, so that this program can attach it.
-            galvaVia.PauseSCPIService(true);
+            clsUtility.PauseSCPIService(true);
 
             InitializeAFG();
             SettingsPanel.Initialize(m_ui16NumbChannels);

@@ -40,7 +40,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFrequency failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
@@ -60,7 +60,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepRiseTime failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepRiseTime failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -149,7 +149,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationAMAmplitude failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationAMAmplitude failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -169,7 +169,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFMDeviation failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -186,7 +186,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPMDeviation failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -203,7 +203,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFSKHopFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationFSKHopFrequency failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -220,7 +220,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPSKHopPhase failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPSKHopPhase failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -239,7 +239,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPWMDeviation failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationPWMDeviation failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -264,7 +264,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepRiseTime failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepRiseTime failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -313,7 +313,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStopFrequency failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStopFrequency failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -351,7 +351,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierDutyCycle failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierDutyCycle failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
 
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
@@ -387,7 +387,7 @@ namespace AFGTouchUI
                                 msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                                 SetParameterMsgBox();
 
-                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStepNumber failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetModulationSweepStepNumber failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                                 if (msgBoxWPF.ShowDialog() == true)
                                 {
 
@@ -457,7 +457,7 @@ namespace AFGTouchUI
             {
                 // The dial shows noise as a voltage, but the hardware and the model both take a
                 // percentage.
-                double dOutput = galvaVia.NoiseLevelVoltageToPercentage(ChannelSettings.TBD_40.Value);
+                double dOutput = clsUtility.NoiseLevelVoltageToPercentage(ChannelSettings.TBD_40.Value);
 
                 if (MelleVex.clsHWInterface.SetCarrierNoiseLevel(m_eChannel, dOutput) == 0)
                 {
@@ -473,7 +473,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierNoiseLevel failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierNoiseLevel failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -492,7 +492,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierVocm failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierVocm failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -524,7 +524,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLoadImpedance failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierLoadImpedance failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -544,7 +544,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierInitialDelay failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierInitialDelay failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -600,7 +600,7 @@ namespace AFGTouchUI
                 double dOutput = 0;
                 // The limit is sent as a percentage converted from volts. The model keeps the
                 // voltage.
-                dOutput = galvaVia.VoltageToPercentageConversion(ChannelSettings.TBD_31.Value, 2.0);
+                dOutput = clsUtility.VoltageToPercentageConversion(ChannelSettings.TBD_31.Value, 2.0);
 
                 if (MelleVex.clsHWInterface.SetCarrierOutputHighLimit(m_eChannel, dOutput) == 0)
                 {
@@ -621,7 +621,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOutputHighLimit failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOutputHighLimit failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -670,7 +670,7 @@ namespace AFGTouchUI
                 }
 
                 double dOutput = 0;
-                dOutput = galvaVia.VoltageToPercentageConversion(ChannelSettings.TBD_41.Value, 2.0);
+                dOutput = clsUtility.VoltageToPercentageConversion(ChannelSettings.TBD_41.Value, 2.0);
 
                 if (MelleVex.clsHWInterface.SetCarrierOutputLowLimit(m_eChannel, dOutput) == 0)
                 {
@@ -690,7 +690,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOutputLowLimit failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierOutputLowLimit failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -709,7 +709,7 @@ namespace AFGTouchUI
                     msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                     SetParameterMsgBox();
 
-                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetFullScaleCorrectionGain failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                    msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetFullScaleCorrectionGain failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     if (msgBoxWPF.ShowDialog() == true)
                     {
 
@@ -744,7 +744,7 @@ namespace AFGTouchUI
                         msgBoxWPF = new CustomControlLibrary.MessageBoxWnd();
                         SetParameterMsgBox();
 
-                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "EnableModulationSweepTrigger failed!" + galvaVia.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                        msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "EnableModulationSweepTrigger failed!" + clsUtility.GetErrorDescription(), CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                         if (msgBoxWPF.ShowDialog() == true)
                         {
 

@@ -28,7 +28,7 @@ namespace AFGTouchUI
         /// </summary>
         public void SetPanelSelectionButtons(string strPanelName, string strButtonName, string dictKey)
         {
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
             m_dispTimerCmdB.Start();
             // Cleared on every call, so it ends up true only when this call opens the file browser
@@ -279,9 +279,9 @@ namespace AFGTouchUI
                 this.m_Story.RepeatBehavior = new RepeatBehavior(1.0);
                 this.m_Story.Begin(this, true);
             }
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
-            CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
+            CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
 
             this.SetFalseSlideGraph_SlideParameter();
             this.PKeyboard.SelectFocus();
@@ -293,9 +293,9 @@ namespace AFGTouchUI
         private void StoryCloseKey_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this,typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this,typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                 CmdB.Opacity = 1;
-            CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
+            CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
 
             this.PKeyboard.Visibility = Visibility.Hidden;
             this.SetTrueSlideGraph_SlideParameter();
@@ -315,8 +315,8 @@ namespace AFGTouchUI
         private void StoryCloseViewPopUp_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            CommonFunctions.galvaVia.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+            CommonFunctions.UtilsVisualTree.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", true, SettingsPanel.Name);
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                 CmdB.Opacity = 1;
 
             PopUpMarker.Visibility = Visibility.Collapsed;
@@ -325,8 +325,8 @@ namespace AFGTouchUI
         private void StoryOpenViewPopUp_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            CommonFunctions.galvaVia.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            CommonFunctions.UtilsVisualTree.SetValueByNameControl(this,typeof(Settings), "IsEnabled", "Name", false, SettingsPanel.Name);
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
         }
         /// <summary>
@@ -359,7 +359,7 @@ namespace AFGTouchUI
         private void StoryOpenExplorerF_Completed(object sender, EventArgs e)
         {
             this.m_Story.Stop(this);
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", false, CmdB.Name))
                 CmdB.Opacity = 0.5;
             // The comparison with the window's own Visibility is true when the import panel is
             // shown while the window is visible. The panel is then disabled and covered by a
@@ -377,7 +377,7 @@ namespace AFGTouchUI
             this.ExplorerF.Visibility = Visibility.Hidden;
             ExplorerF.PanelSaveVisibility = false;
             ExplorerF.ExtensionEnabled = true;
-            if (CommonFunctions.galvaVia.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
+            if (CommonFunctions.UtilsVisualTree.SetValueByNameControl(this, typeof(CommandBar), "IsEnabled", "Name", true, CmdB.Name))
                 CmdB.Opacity = 1;
             if (ImportPanel.Visibility == this.Visibility)
             {
@@ -623,7 +623,7 @@ namespace AFGTouchUI
                         double LowLevel = 0;
                         if (tmpLabel.AlternateFormat == true)
                         {//Voltage option
-                            galvaVia.AmplitudeToHighLowLevel(this.m_eShape, this.objFGDevice.ListFGChannel[(int)this.m_eChannel].FGChannelCarrier.Amplitude, this.objFGDevice.ListFGChannel[(int)this.m_eChannel].FGChannelCarrier.Offset, this.objFGDevice.ListFGChannel[(int)this.m_eChannel].FGChannelCarrier.Vocm, out HighLevel, out LowLevel);
+                            clsUtility.AmplitudeToHighLowLevel(this.m_eShape, this.objFGDevice.ListFGChannel[(int)this.m_eChannel].FGChannelCarrier.Amplitude, this.objFGDevice.ListFGChannel[(int)this.m_eChannel].FGChannelCarrier.Offset, this.objFGDevice.ListFGChannel[(int)this.m_eChannel].FGChannelCarrier.Vocm, out HighLevel, out LowLevel);
                             this.Pstandard.TBD_00.Value = HighLevel;
                             this.Pstandard.TBD_10.Value = LowLevel;
                         }

@@ -366,7 +366,7 @@ namespace AFGTouchUI
             // SCPI service paused.
             Hide();
             clsHWInterface.FunctionGeneratorStop();
-            galvaVia.PauseSCPIService(false);
+            clsUtility.PauseSCPIService(false);
             
             Application.Current.Shutdown();
         }

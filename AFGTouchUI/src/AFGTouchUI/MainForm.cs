@@ -446,9 +446,9 @@ namespace AFGTouchUI
                 clsHWInterface.GetCarrierNoiseLevelRange(m_eChannel, out dMin, out dMax, out dInc);
                 // Noise is set as a percentage, so the hardware range is converted to a voltage
                 // before it is given to the amplitude control.
-                dmVppmin = galvaVia.NoiseLevelPercentageToVoltage(dMin);
-                dmVppmax = galvaVia.NoiseLevelPercentageToVoltage(dMax);
-                dmVppinc = galvaVia.NoiseLevelPercentageToVoltage(dInc);
+                dmVppmin = clsUtility.NoiseLevelPercentageToVoltage(dMin);
+                dmVppmax = clsUtility.NoiseLevelPercentageToVoltage(dMax);
+                dmVppinc = clsUtility.NoiseLevelPercentageToVoltage(dInc);
 
                 dmVppDefault = 0;
             }

@@ -189,7 +189,7 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetMarkerLevel failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetMarkerLevel failed!" + clsUtility.GetErrorDescription(),
                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
@@ -225,7 +225,7 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetMarkerSkew failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetMarkerSkew failed!" + clsUtility.GetErrorDescription(),
                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
@@ -295,7 +295,7 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetReferenceClock fail!" + galvaVia.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetReferenceClock fail!" + clsUtility.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
@@ -328,7 +328,7 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetExtRefereceClockFrequency fail!" + galvaVia.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetExtRefereceClockFrequency fail!" + clsUtility.GetErrorDescription() + "\nThe instrument will be reinitialized with the internal reference clock.",
                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
@@ -408,7 +408,7 @@ namespace AFGTouchUI
                 {
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetChannelsCoupled failed!" + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetChannelsCoupled failed!" + clsUtility.GetErrorDescription(),
                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;
@@ -462,7 +462,7 @@ namespace AFGTouchUI
                     #region msg error
                     msgBoxWPF = new MessageBoxWnd();
                     SetParameterMsgBox();
-                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierShape failed!" + galvaVia.GetErrorDescription() + galvaVia.GetErrorDescription(),
+                    msgBoxWPF.SetLabel(MESSAGEBOX_TYPE_E.SOFTWARE_ERROR, "SetCarrierShape failed!" + clsUtility.GetErrorDescription() + clsUtility.GetErrorDescription(),
                             MESSAGEBOX_BUTTON_TYPE_E.OK, MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
                     var result = msgBoxWPF.ShowDialog();
                     bool Y = true;

@@ -1346,7 +1346,7 @@ namespace AFGTouchUI
                 // The new label text goes to the text box in the same StackPanel whose
                 // NameLabelAssociated equals this label's Name. For that reason every branch that
                 // relabels a text box also sets NameLabelAssociated to "L_xx".
-                CommonFunctions.galvaVia.SetValueByNameControl(lbl.Parent, typeof(CustomControlLibrary.ucHighlightTextBoxDoubleWPF),
+                CommonFunctions.UtilsVisualTree.SetValueByNameControl(lbl.Parent, typeof(CustomControlLibrary.ucHighlightTextBoxDoubleWPF),
                                                  "ContentLabelAssociated", "NameLabelAssociated",
                                                  e.NewValue, lbl.Name);
 

@@ -313,7 +313,7 @@ namespace AFGTouchUI
             if (sender is MyLabelChanging)
             {
                 MyLabelChanging UILabelSender = sender as MyLabelChanging;
-                CommonFunctions.galvaVia.SetValueByNameControl(UILabelSender.Parent, typeof(ucHighlightTextBoxDoubleWPF), "ContentLabelAssociated", "NameLabelAssociated", e.NewValue, UILabelSender.Name);
+                CommonFunctions.UtilsVisualTree.SetValueByNameControl(UILabelSender.Parent, typeof(ucHighlightTextBoxDoubleWPF), "ContentLabelAssociated", "NameLabelAssociated", e.NewValue, UILabelSender.Name);
             }
         }
 

@@ -12,7 +12,7 @@ namespace AFGTouchUI
     /// Helpers shared by the UI: error text, message boxes, level conversions and service
     /// hand-over.
     /// </summary>
-    public static class galvaVia
+    public static class clsUtility
     {
         /// <summary>
         /// Return last AT Error description

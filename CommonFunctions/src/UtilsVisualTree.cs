@@ -9,7 +9,7 @@ namespace CommonFunctions
     /// Visual-tree helpers: find controls of a type under a root (the root included, depth first)
     /// and read or write their properties by name through reflection.
     /// </summary>
-    public static class galvaVia
+    public static class UtilsVisualTree
     {
         /// <summary>
         /// Reads property strProperty of the first control of type tControl under doRoot.
