@@ -61,10 +61,10 @@ namespace CommonFunctions
                 {
                     // Rise uses k <= dRiseV, so one extra sample lands on the rising side and
                     // reaches the stop value exactly when dRiseV is whole. When dRiseV is below 1,
-                    // (int)dRiseV is 0 and the step becomes infinity or NaN.
+                    // that one sample is the start value.
                     if (k <= dRiseV)
                     {
-                        double dStepOut = ((dStopValue - dStartValue) / (int)dRiseV);
+                        double dStepOut = ((dStopValue - dStartValue) / Math.Max((int)dRiseV, 1));
                         dStep = j;
                         listdSamples[iIndex] = dStartValue + (dStep *  dStepOut);
                         j++;
@@ -96,7 +96,7 @@ namespace CommonFunctions
                     {
                         if (k <= dRiseV)
                         {
-                            double dStepOut = ((dStopValue - dStartValue) / (int)dRiseV);
+                            double dStepOut = ((dStopValue - dStartValue) / Math.Max((int)dRiseV, 1));
                             dStep = j;
                             listdSamples[iIndex] = dStartValue + (dStep * dStepOut);
                             j++;
@@ -246,9 +246,9 @@ namespace CommonFunctions
 
         public static void CreateWaveformSamples(SignalType signal, uint uiSamples, IList<double> listdValues, double dAmplitude, double dSampleRate, double dCycles, double dOffset, double dPhase, double dDutyCycle, double dLeadingEdge, double dTrailingEdge, double dSymmetry, uint uiDelay, double dPulseDelay, double dMaxPulseDelay)
         {
-            // Ramps go through CreateRamp with the original phase; every other type, including the
-            // default, is drawn as a trapezoid pulse from offset - amplitude to offset +
-            // amplitude.
+            // Ramps and the triangle (a ramp rising and falling for half a cycle each) go through
+            // CreateRamp with the original phase; every other type, including the default, is
+            // drawn as a trapezoid pulse from offset - amplitude to offset + amplitude.
             double deRepetitions = dCycles;
             double dRise = 0;
             double dFall = 0;
@@ -311,7 +311,7 @@ namespace CommonFunctions
                     break;
             }
 
-            if (signal == SignalType.IncreaseRamp)
+            if (signal == SignalType.IncreaseRamp || signal == SignalType.Triangle)
             {
                 CreateRamp(uiSamples, listdValues, dOffset - dAmplitude, dOffset + dAmplitude, dRise, dFall, dCycles, dPhase);
             }
@@ -356,7 +356,11 @@ namespace CommonFunctions
                 }
             }
 
-            // When dCycles is below 1, ulRepetitions is 0 and this integer division throws.
+            // Only whole cycles are drawn, so below 1 cycle nothing is written.
+            if (ulRepetitions == 0)
+            {
+                return;
+            }
             i = (int)(uiSamples / ulRepetitions); // value for cycle
             // The time constant is 10 percent of the sample count, truncated to a whole number.
             deStep = (int)((deFreq * uiSamples) / 100.0);
@@ -411,23 +415,19 @@ namespace CommonFunctions
             Random oAmplitudeGenerator = new Random();
             for (int i = 0; i < uiSamples; i += 2)
             {
-                // Seeded with the loop index, so the per-sample scaling sequence repeats from call
-                // to call while the Box–Muller inputs do not.
-                Random oAmplitudeGeneratorSeed = new Random(i);
                 // Box–Muller: the two uniforms give a radius and an angle, and their cosine and
                 // sine give two independent normal values per iteration; using 1 - NextDouble
                 // keeps the logarithm away from zero.
                 double dValue1 = 2 * Math.PI * (1 - oAmplitudeGenerator.NextDouble());
                 double dValue2 = Math.Sqrt(-2 * Math.Log(1 - oAmplitudeGenerator.NextDouble()));
-                dStdDeviation = oAmplitudeGeneratorSeed.NextDouble();
-                double dSample = dAmplitude * Math.Cos(dValue1) * dValue2 * dStdDeviation + dExpection;
+                double dSample = dStdDeviation * Math.Cos(dValue1) * dValue2 + dExpection;
 
                 // Out-of-range samples are redrawn uniformly within amplitude of the offset on the
                 // same side. A sample of exactly 0 when the bound is negative would never be
                 // replaced.
                 while (Math.Abs(dSample) > Math.Abs(dAmplitude) + Math.Abs(dOffset))
                 {
-                    double dValueComplexGenerator = oAmplitudeGeneratorSeed.NextDouble();
+                    double dValueComplexGenerator = oAmplitudeGenerator.NextDouble();
 
                     if (dSample < 0)
                     {
@@ -444,12 +444,11 @@ namespace CommonFunctions
 
                 if (i + 1 < uiSamples)
                 {
-                    dStdDeviation = oAmplitudeGeneratorSeed.NextDouble();
-                    dSample = dAmplitude * Math.Sin(dValue1) * dValue2 * dStdDeviation + dExpection;
+                    dSample = dStdDeviation * Math.Sin(dValue1) * dValue2 + dExpection;
 
                     while (Math.Abs(dSample) > Math.Abs(dAmplitude) + Math.Abs(dOffset))
                     {
-                        double dValueComplexGenerator = oAmplitudeGeneratorSeed.NextDouble();
+                        double dValueComplexGenerator = oAmplitudeGenerator.NextDouble();
 
                         if (dSample < 0)
                         {
@@ -1102,8 +1101,8 @@ namespace CommonFunctions
             uint Points = uiSamples;
             // Starts the accumulator at the last table position in fixed point, so the first
             // increment wraps back to the start of the table.
-            uint ui32Counter = (Points - 1) << 14;
-            uint ui32Counter_2 = (Points - 1) << 14;
+            ulong ui64Counter = (ulong)(Points - 1) << 14;
+            ulong ui64Counter_2 = (ulong)(Points - 1) << 14;
             // The carrier advances 16 samples per output sample and the modulation one sample per
             // output sample; when the modulation frequency is higher the two rates are swapped.
             uint ui32M = 262144;
@@ -1121,10 +1120,10 @@ namespace CommonFunctions
             {
                 int iRealValue = 0;
 
-                iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32M, Points);
+                iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32M, Points);
                 double dVValue = listdValuesCarrier[iRealValue];
 
-                iRealValue = ReturnIndexByFrequency(ref ui32Counter_2, ui32Mmod, Points);
+                iRealValue = ReturnIndexByFrequency(ref ui64Counter_2, ui32Mmod, Points);
                 double dVValueModul = listdValuesModulation[iRealValue];
 
                 // The caller builds the modulating wave with the depth as its amplitude (80 %
@@ -1140,10 +1139,10 @@ namespace CommonFunctions
             {
                 int iRealValue = 0;
 
-                iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32M, Points);
+                iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32M, Points);
                 double dVValue = listdValuesCarrier[iRealValue];
 
-                iRealValue = ReturnIndexByFrequency(ref ui32Counter_2, ui32Mmod, Points);
+                iRealValue = ReturnIndexByFrequency(ref ui64Counter_2, ui32Mmod, Points);
                 double dVValueModul = listdValuesModulation[iRealValue];
 
                 listdValuesResult[i] = (dVValue) * (1 + dVValueModul) / dAMDivider + dOffset;
@@ -1174,20 +1173,17 @@ namespace CommonFunctions
         /// <summary>
         /// Phase-accumulator step: the counter holds a table position in fixed point with 14
         /// fractional bits, so an increment of 16384 advances one sample per call and 262144
-        /// advances sixteen. The integer part is reduced modulo Points - 1, so the last table entry
-        /// is never returned. The uint counter wraps silently past 2^32, which restarts the index
-        /// sequence at an arbitrary position.
+        /// advances sixteen. The counter itself is kept modulo Points - 1 table positions, so it
+        /// never wraps and the last table entry is never returned.
         /// </summary>
-        private static int ReturnIndexByFrequency(ref uint ui32Counter, uint ui32M, uint uiPoints)
+        private static int ReturnIndexByFrequency(ref ulong ui64Counter, uint ui32M, uint uiPoints)
         {
-            ui32Counter = ui32Counter + ui32M;
+            ui64Counter = (ui64Counter + ui32M) % ((ulong)(uiPoints - 1) << 14);
 
             // Drops the 14 fractional bits; for example a counter of 49152 gives offset 3.
-            uint ui32Offset = ui32Counter >> 14;
+            uint ui32Offset = (uint)(ui64Counter >> 14);
 
             int iRealValue = 0;
-            // The cast to int turns counters above int.MaxValue into negative offsets, and DivRem
-            // keeps the sign of the dividend, so such offsets yield negative indices.
             System.Math.DivRem((int)ui32Offset, (int)uiPoints - 1, out iRealValue);
 
             return iRealValue;
@@ -1199,7 +1195,7 @@ namespace CommonFunctions
             int offset = (int)((uiSamples * dPhase) / 360);
 
             uint Points = uiSamples;
-            uint ui32Counter = (Points - 1) << 14;
+            ulong ui64Counter = (ulong)(Points - 1) << 14;
             uint ui32Mmod = 262144;
 
             int modBit = 19;
@@ -1214,7 +1210,7 @@ namespace CommonFunctions
                     // samples per output sample and m = -1 stops the accumulator. A modulation
                     // value below -1 makes the cast to uint produce an unspecified value.
                     ui32Mmod = (uint)((1 + listdValuesModulation[i]) * Math.Pow(2, modBit));
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32Mmod, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32Mmod, Points);
                 }
                 else
                 {
@@ -1233,7 +1229,7 @@ namespace CommonFunctions
                 if (dFMDeviation != 0)
                 {
                     ui32Mmod = (uint)((1 + listdValuesModulation[i]) * Math.Pow(2, modBit));
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32Mmod, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32Mmod, Points);
                 }
                 else
                 {
@@ -1247,10 +1243,11 @@ namespace CommonFunctions
         public static void DDSGeneratorPM(uint uiSamples, IList<double> listdValuesCarrier, IList<double> listdValuesModulation, IList<double> listdValuesResult,
             double dFreqCarrier, double dFreqModul, double dPhase, double dPMDeviation)
         {
-            int offset = (int)((uiSamples * dPhase) / 360);
+            // A full 360 degrees maps back to 0.
+            int offset = (int)((uiSamples * dPhase) / 360) % (int)uiSamples;
 
             uint Points = uiSamples;
-            uint ui32Counter = (Points - 1) << 14;
+            ulong ui64Counter = (ulong)(Points - 1) << 14;
             uint ui32Mmod = 262144;
 
             int modBit = 9;
@@ -1272,7 +1269,7 @@ namespace CommonFunctions
                     // If the sum is negative, the cast to uint produces an unspecified value.
                     ui32Mmod = (uint)(0x40000) + (uint)((1 + getDividerOutParameters + dOut));
 
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32Mmod, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32Mmod, Points);
                 }
                 else
                 {
@@ -1289,14 +1286,13 @@ namespace CommonFunctions
             for (int i = 0; i < offset; i++)
             {
                 int iRealValue = 0;
-                // When offset equals uiSamples, i + 1 here reaches index uiSamples.
                 double getDividerOutParameters = listdValuesModulation[i + 1] * Math.Pow(10, modBit) - listdValuesModulation[i] * Math.Pow(10, modBit);
 
                 if (dPMDeviation != 0)
                 {
                     ui32Mmod = (uint)(0x40000) + (uint)((1 + getDividerOutParameters + dOut));
 
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32Mmod, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32Mmod, Points);
                 }
                 else
                 {
@@ -1313,7 +1309,7 @@ namespace CommonFunctions
             int offset = (int)((uiSamples * dPhase) / 360);
 
             uint Points = uiSamples;
-            uint ui32Counter = (Points - 1) << 14;
+            ulong ui64Counter = (ulong)(Points - 1) << 14;
             uint ui32M = 262144;
 
             for (int i = offset; i < uiSamples; i++)
@@ -1333,7 +1329,7 @@ namespace CommonFunctions
                         ui32M = 131072;
                     }
 
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32M, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32M, Points);
                 }
                 else
                 {
@@ -1358,7 +1354,7 @@ namespace CommonFunctions
                         ui32M = 131072;
                     }
 
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32M, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32M, Points);
                 }
                 else
                 {
@@ -1376,7 +1372,6 @@ namespace CommonFunctions
             // PSK phase jump converted to a sample offset into the carrier, for example 180
             // degrees of 1000 samples gives 500.
             int off100 = (int)((uiSamples * dPSKPhase) / 360);
-            int offTemp = off100;
 
             for (int i = offset; i < uiSamples; i++)
             {
@@ -1384,25 +1379,12 @@ namespace CommonFunctions
                 {
                     if (listdValuesModulation[i] == 1)
                     {
-                        // While bit 1 persists, the read position advances from the jump offset
-                        // and wraps to 0 at the end. Each bit 0 resets it, so every 1-run restarts
-                        // at the same offset rather than staying aligned with i.
-                        if (offTemp < uiSamples)
-                        {
-                            listdValuesResult[i] = listdValuesCarrier[offTemp];
-                            offTemp++;
-                        }
-                        else
-                        {
-                            // offTemp is not advanced here, so on wrapping the sample at index 0
-                            // is emitted twice in a row.
-                            offTemp = 0;
-                            listdValuesResult[i] = listdValuesCarrier[offTemp];
-                        }
+                        // Bit 1 reads the carrier shifted by the jump offset, wrapping at the end,
+                        // so every 1-run stays aligned with i.
+                        listdValuesResult[i] = listdValuesCarrier[(i + off100) % (int)uiSamples];
                     }
                     else if (listdValuesModulation[i] == 0)
                     {
-                        offTemp = off100;
                         listdValuesResult[i] = listdValuesCarrier[i];
                     }
                 }
@@ -1418,20 +1400,10 @@ namespace CommonFunctions
                 {
                     if (listdValuesModulation[i] == 1)
                     {
-                        if (offTemp < uiSamples)
-                        {
-                            listdValuesResult[i] = listdValuesCarrier[offTemp];
-                            offTemp++;
-                        }
-                        else
-                        {
-                            offTemp = 0;
-                            listdValuesResult[i] = listdValuesCarrier[offTemp];
-                        }
+                        listdValuesResult[i] = listdValuesCarrier[(i + off100) % (int)uiSamples];
                     }
                     else if (listdValuesModulation[i] == 0)
                     {
-                        offTemp = off100;
                         listdValuesResult[i] = listdValuesCarrier[i];
                     }
                 }
@@ -1469,8 +1441,9 @@ namespace CommonFunctions
                     // than one cycle it is 0, and the first source sample is repeated.
                     int v = (int)(vectdSamplesBinary.Length / (uiSamples / uiCycles));
 
-                    // Nothing is written unless the destination is at least as long as the source.
-                    for (i = iStep_I + iVOffset; (i < (uiSamples / uiCycles) + iStep_I) && (vectdSamplesBinary.Length <= listdValues.Count) && (iStep_I2 < vectdSamplesBinary.Length); i++)
+                    // Writes stay inside the destination; a longer source is decimated by the
+                    // stride.
+                    for (i = iStep_I + iVOffset; (i < (uiSamples / uiCycles) + iStep_I) && (i < listdValues.Count) && (iStep_I2 < vectdSamplesBinary.Length); i++)
                     {
                         // Maps [dMin, dMax] linearly onto [-|A|/2, +|A|/2], so dAmplitude is
                         // treated as peak-to-peak; for example with a span of 0..10 and A = 4, the
@@ -1482,7 +1455,7 @@ namespace CommonFunctions
 
                     // The phase-skipped head of each cycle is filled with the remaining source
                     // samples after the tail, rotating the cycle by the offset.
-                    for (i = iStep_I; (i < iVOffset + iStep_I) && (vectdSamplesBinary.Length <= listdValues.Count) && (iStep_I2 < vectdSamplesBinary.Length); i++)
+                    for (i = iStep_I; (i < iVOffset + iStep_I) && (i < listdValues.Count) && (iStep_I2 < vectdSamplesBinary.Length); i++)
                     {
                         double dValue = (((System.Math.Abs(dAmplitude) / 2) - (-System.Math.Abs(dAmplitude / 2))) * (vectdSamplesBinary[iStep_I2] - dMin) / (dMax - dMin)) + (-System.Math.Abs(dAmplitude / 2));
                         listdValues[i] = (double)(dValue + dOffset);
@@ -1536,7 +1509,7 @@ namespace CommonFunctions
             double dModulationSweepRiseTime, double dModulationSweepHoldTime, double dModulationSweepReturnTime, double dModulationPeriod, double dStartSweepFrequency, double dStopSweepFrequency)
         {
             uint Points = uiSamples;
-            uint ui32Counter = (Points - 1) << 14;
+            ulong ui64Counter = (ulong)(Points - 1) << 14;
             uint ui32M = 262144;
 
             int rise = (int)(uiSamples * dModulationSweepRiseTime / dModulationPeriod);
@@ -1645,7 +1618,7 @@ namespace CommonFunctions
                     }
 
                     int iRealValue = 0;
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32M, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32M, Points);
                     listdValuesResult[i] = listdValuesCarrier[iRealValue];
                 }
             }
@@ -1721,7 +1694,7 @@ namespace CommonFunctions
                     }
 
                     int iRealValue = 0;
-                    iRealValue = ReturnIndexByFrequency(ref ui32Counter, ui32M, Points);
+                    iRealValue = ReturnIndexByFrequency(ref ui64Counter, ui32M, Points);
                     listdValuesResult[i] = listdValuesCarrier[iRealValue];
                 }
             }
