@@ -484,8 +484,11 @@ namespace CustomControlLibrary
             else
             {
                 // An empty folder still gets the spacers that AddSingleWave trims when the first
-                // file is imported, and that put its graph at child 4.
+                // file is imported, and that put its graph at child 4. Waves listed before are
+                // dropped, so the count matches the list again.
+                m_vectObjWaves.Clear();
                 AddWaves();
+                CreateGridList();
             }
         }
         
@@ -876,7 +879,7 @@ namespace CustomControlLibrary
             // Twelve slots wide, so a ColumnWave of 1000 gives 600.
             glTempGraphLabel.Width = ((ColumnWave.ActualWidth / (m_iconstEl * 2)) * 12);
             glTempGraphLabel.Height = RowWave.ActualHeight;
-            glTempGraphLabel.TextAsseX = GetSubStringForWidth(glTempGraphLabel.TextAsseX, (ColumnWave.ActualWidth / (m_iconstEl * 2)) * 12);
+            glTempGraphLabel.TextAsseX = GetSubStringForWidth(Path.GetFileName((string)glTempGraphLabel.Tag), (ColumnWave.ActualWidth / (m_iconstEl * 2)) * 12);
             glTempGraphLabel.PreviewMouseLeftButtonUp += new MouseButtonEventHandler(Graph_PreviewMouseLeftButtonUp);
 
             GTemp.Children.Add(glTempGraphLabel);
@@ -904,14 +907,14 @@ namespace CustomControlLibrary
                 fTObject = new FormattedText(strConnector, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface("Arial"), FontSize = m_dFontSize + 5, Brushes.Black);
                 double dConnectorWidth= fTObject.WidthIncludingTrailingWhitespace;
                 double dConnectorWidthToRemove=0;
-                // Shortens the prefix one character at a time until it fits. After the first cut,
-                // the width of "..." is reserved as well.
+                // Shortens the prefix one character at a time until it fits or is empty. After the
+                // first cut, the width of "..." is reserved as well.
                 while (true)
                 {
                     strTmpText = strRetText.Substring(0,iLenght);
                     fTObject.MaxTextWidth = dWidth;
                     fTObject = new FormattedText(strTmpText, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface("Arial"), FontSize = m_dFontSize + 5, Brushes.Black);
-                    if (fTObject.Width <= dWidth - dConnectorWidthToRemove)
+                    if (fTObject.Width <= dWidth - dConnectorWidthToRemove || iLenght == 0)
                     {
                         break;
                     }
@@ -927,8 +930,8 @@ namespace CustomControlLibrary
                 {
                     // The same number of characters plus three is cut from the middle. For
                     // example, 20 characters that fit at 14 lose 9: the first 6 and the last 5
-                    // remain around "...", 14 characters in all.
-                    int iCharToRemove = (strRetText.Length - iLenght) + strConnector.Length;
+                    // remain around "...", 14 characters in all. Fewer than 3 leave "..." alone.
+                    int iCharToRemove = Math.Min((strRetText.Length - iLenght) + strConnector.Length, strRetText.Length);
                     string strFirstPart = strRetText.Substring(0, (strRetText.Length / 2) - (iCharToRemove / 2));
                     string strSecondPart = strRetText.Substring((strRetText.Length / 2) - (iCharToRemove / 2) + iCharToRemove);
                     strTmpText = strFirstPart + strConnector + strSecondPart;
@@ -1096,7 +1099,8 @@ namespace CustomControlLibrary
                             glTemp.LabelMidValueSize = m_dFontSize / m_dScaleFactor;
                             glTemp.LabelMinValueSize = m_dFontSize / m_dScaleFactor;
 
-                            glTemp.TextAsseX = GetSubStringForWidth(glTemp.TextAsseX, (ColumnWave.ActualWidth / (m_iconstEl * 2)) * 12);
+                            // Cut from the file name each time, so a wider column shows it again.
+                            glTemp.TextAsseX = GetSubStringForWidth(Path.GetFileName((string)glTemp.Tag), (ColumnWave.ActualWidth / (m_iconstEl * 2)) * 12);
                         }
                         else if (item.Children[k] is CustomCheckBox)
                         {
@@ -1137,9 +1141,9 @@ namespace CustomControlLibrary
                         if (LlTemp.Tag.Equals("Name"))
                         {
                             LlTemp.Width = (ColumnWaveList.ActualWidth / 3) * 2;
-                            //Set Label with legal characters
+                            //Set Label with legal characters, cut from the row's file name
                             if(LlTemp.Content!=null)
-                                LlTemp.Content=GetSubStringForWidth(LlTemp.Content.ToString(), (ColumnWaveList.ActualWidth / 3) * 2);
+                                LlTemp.Content=GetSubStringForWidth(Path.GetFileName((string)(m_vectObjWaves[Grid.GetRow(LlTemp)] as GraphLabel).Tag), (ColumnWaveList.ActualWidth / 3) * 2);
                         }
                         else if (LlTemp.Tag.Equals("Points"))
                         {
@@ -1241,7 +1245,7 @@ namespace CustomControlLibrary
                     switch (iColum)
                     {
                         case 0://Name
-                            strNameChLabel = objGraph.GetType().GetProperty("TextAsseX").GetValue(objGraph, null).ToString();
+                            strNameChLabel = Path.GetFileName((string)objGraph.GetType().GetProperty("Tag").GetValue(objGraph, null));
                             strContentLabel = "Name";
                             break;
                         case 1://Num Points
