@@ -1328,11 +1328,21 @@ namespace CustomControlLibrary
         /// The target is the shown folder path plus the typed name: "C:\Data" and "run.set" give
         /// "C:\Data\run.set"; a name whose extension is not .set (in any case) gets it, so "run"
         /// gives "C:\Data\run.set" too. An existing file is replaced only when the dialog returns
-        /// true and its OK button was pressed; otherwise no event is raised.
+        /// true and its OK button was pressed; otherwise no event is raised. The root view "..." is
+        /// no folder: it gets the path error and no event.
         /// </summary>
         private void BtnSave_Pressed()
         {
             ResetVisibilityPath();
+            if (txtNameFolder.Text == "...")
+            {
+                msgBoxWPF = new MessageBoxWnd();
+                SetParameterMsgBox();
+                msgBoxWPF.SetLabel(CCLibrary.MESSAGEBOX_TYPE_E.DIRECTORY_ERROR, "Path Error",
+                                   CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.OK, CCLibrary.MESSAGEBOX_BUTTON_TYPE_E.EMPTY);
+                msgBoxWPF.ShowDialog();
+                return;
+            }
             m_strActualPathFile = txtNameFolder.Text + @"\" + TxtFileName.Text;
             if (Path.GetExtension(m_strActualPathFile).ToLower() != ".set")
                 m_strActualPathFile += ".set";
