@@ -327,9 +327,9 @@ namespace GraphLibrary
 
                 // The margin is three quarters of the label column, so a 40 wide column gives 30.
                 m_dOffsetMargin = ((m_dWidthLeftColumn / 4) * 3);
-                // Centers the drawing vertically using the previous vertical size. A canvas 320
-                // high with 300 points gives 10. Abs keeps the result non-negative.
-                m_dOffsetTop = Math.Abs(Canvas1.ActualHeight - m_dMaxPointsVertical) / 2;
+                // Centers the drawing vertically in the grid's area, which is the canvas height
+                // less the margin: a margin of 30 gives 15.
+                m_dOffsetTop = m_dOffsetMargin / 2;
             }
             else
             {
@@ -396,7 +396,7 @@ namespace GraphLibrary
             // that width is still 0.
             m_dMaxPointsHorizontal = Controllo1.ColumnGraph.ActualWidth - m_dWidthLeftColumn;
             // Depends on m_dOffsetTop, so UpdateOffset must run first. A canvas 320 high with
-            // offset 10 gives 300.
+            // offset 15 gives 290.
             m_dMaxPointsVertical = Controllo1.Canvas1.ActualHeight - (m_dOffsetTop * 2);
         }        
         #endregion
