@@ -257,7 +257,8 @@ namespace UsbDriverInstaller
 		/// <summary>
 		/// Runs a tool by its full path inside the given folder, with no window, and blocks until
 		/// it exits. Both output streams are redirected and read to the end before waiting, so the
-		/// call returns only after the tool has finished.
+		/// call returns only after the tool has finished. A nonzero exit code throws, with the
+		/// tool's output as the message.
 		/// </summary>
 		private static void ExecuteCommand(string strWorkingDirectory, string strCommand, string strArguments)
 		{
@@ -283,6 +284,11 @@ namespace UsbDriverInstaller
 			strStandardError = processCommand.StandardError.ReadToEnd();
 			strStandardOutput = processCommand.StandardOutput.ReadToEnd();
 			processCommand.WaitForExit();
+
+			if(processCommand.ExitCode != 0)
+			{
+				throw new Exception(strCommand + " " + strArguments + " failed with exit code " + processCommand.ExitCode + ".\n" + strStandardError + strStandardOutput);
+			}
 		}
 
 		/// <summary>
