@@ -1441,8 +1441,8 @@ namespace CommonFunctions
                     // than one cycle it is 0, and the first source sample is repeated.
                     int v = (int)(vectdSamplesBinary.Length / (uiSamples / uiCycles));
 
-                    // Writes stay inside the destination; a longer source is decimated by the
-                    // stride.
+                    // Writes stay inside the destination; a longer source is stepped through by
+                    // the whole-number stride.
                     for (i = iStep_I + iVOffset; (i < (uiSamples / uiCycles) + iStep_I) && (i < listdValues.Count) && (iStep_I2 < vectdSamplesBinary.Length); i++)
                     {
                         // Maps [dMin, dMax] linearly onto [-|A|/2, +|A|/2], so dAmplitude is

@@ -470,7 +470,7 @@ namespace CustomControlLibrary
             }
 
             // Selection starts at index 1, the second waveform. m_iElement takes the count of
-            // readable files, and only a non-zero count rebuilds the list and the selection.
+            // readable files, and only a non-zero count selects one.
             m_iIndexObject = 1;
             m_iElement = vectGlTemp.Count;
             if (m_iElement != 0)
